@@ -1,0 +1,32 @@
+using System;
+using System.Net.Sockets;
+using System.Text;
+
+namespace StationMaster.Classes
+{
+    internal class ADIFBroadcaster
+    {
+
+        public static bool send(String message)
+        {
+            try
+            {
+                // A stored port of zero or less falls back to 3333; the setting is read twice and
+                // cast to int, so a non-integer value throws and send returns false.
+                Int32 port = (int)BriveDex.RegistrySettings.GetSetting(BriveDex.RegistrySettings.SettingName.udp_forwarder_port) > 0 ? (int)BriveDex.RegistrySettings.GetSetting(BriveDex.RegistrySettings.SettingName.udp_forwarder_port) : 3333; // send on port 3333 default
+
+                var client = new UdpClient();
+                var data = Encoding.UTF8.GetBytes(message);
+
+                // Broadcasts the UTF-8 message to every host on the local subnet; true only means
+                // the datagram was handed off, not that anyone received it.
+                client.Send(data, data.Length, "255.255.255.255", port);
+                return true;
+            }
+            catch (Exception)
+            {
+                return false;
+            }
+        }
+    }    
+}

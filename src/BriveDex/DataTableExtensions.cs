@@ -1,4 +1,4 @@
-using BriveDex.Classes;
+using Classes;
 using StationMaster.Classes;
 using System;
 using System.Collections.Generic;

@@ -1,13 +1,9 @@
-using AmateurBandLib.Classes;
-using AmateurBandLib.Tools;
 using FftSharp;
 using Microsoft.Web.WebView2.Core;
 using Microsoft.Win32;
-using NAudio.Lame;
 using NAudio.Wave;
 using Newtonsoft.Json.Linq;
 using ScottPlot;
-using ScottPlot.Plottable;
 using Spectrogram;
 using StationMaster;
 using StationMaster.Classes;
@@ -20,9 +16,7 @@ using System.Linq;
 using System.Net.Sockets;
 using System.Text;
 using System.Xml.Linq;
-using static StationMaster.PSKReporterAPICall;
-using static StationMaster.RegistrySettings;
-using UI = StationMaster.UI;
+using static BriveDex.RegistrySettings;
 using WF = System.Windows.Forms;
 
 
@@ -284,7 +278,7 @@ namespace BriveDex
                         {
                             // The returned text is checked for "DUPE". A duplicate is logged and
                             // added to the error file, but it does not stop the import.
-                            var x = new SQLDataLayer().addRecordIfNewAsync(adiFrame, suppress_display: false);
+                            var x = new SQLDataLayer().addRecordIfNewAsync(adiFrame, false);
                             if (x.Contains("DUPE"))
                             {
                                 Log($"{rownum} of {adif.records2.Count} " + x);

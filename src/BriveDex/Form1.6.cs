@@ -1,4 +1,3 @@
-using Microsoft.VisualBasic.Logging;
 using Newtonsoft.Json;
 using StationMaster;
 using StationMaster.Classes;
@@ -16,9 +15,6 @@ using System.Net;
 using System.Net.Http;
 using System.Threading.Tasks;
 using System.Windows.Forms;
-using static StationMaster.Classes.AudioRecorder;
-using static StationMaster.Classes.Classes;
-using static StationMaster.Enums;
 
 namespace BriveDex
 {

@@ -3,7 +3,6 @@ using System.Data;
 using System.Drawing;
 using System.Security.Cryptography;
 using System.Text;
-using static BriveDex.Log;
 using System.Runtime.ConstrainedExecution;
 using System.Windows.Forms;
 using static BriveDex.Form1;

@@ -8,7 +8,6 @@ namespace BriveDex
     using System.Net.Sockets;
     using System.IO;
     using System.Resources;
-    using AdifLib;
     using System.Linq;
     using Microsoft.Win32;
     using System.Security.Cryptography;
@@ -18,20 +17,15 @@ namespace BriveDex
     using System.Globalization;
     using System.Reflection;
     using Newtonsoft.Json.Linq;
-    using Microsoft.VisualBasic.Logging;
     using System.Windows.Forms.VisualStyles;
     using System.Collections.Concurrent;
     using ScottPlot;
-    using ScottPlot.Plottables;
     using FftSharp;
     using Spectrogram;
-    using ScottPlot.MarkerShapes;
     using GMap.NET;
-    using ScottPlot.WinForms;
     using StationMaster.Classes;
     using StationMaster;
     using System.Runtime.InteropServices.ComTypes;
-    using StationMaster.Forms.About;
 
     public partial class Form1 : Form
     {

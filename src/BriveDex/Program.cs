@@ -6,7 +6,6 @@ namespace BriveDex
     using System.Threading;
     using System.Net.Sockets;
     using System.Resources;
-    using AdifLib;
     using StationMaster;
     using StationMaster.Classes;
 
@@ -24,9 +23,8 @@ namespace BriveDex
         static void Main(string[] args)
         {
 
-            // These three calls must come before any window is created, and
+            // These two calls must come before any window is created, and
             // SetCompatibleTextRenderingDefault throws if a form already exists.
-            Application.SetHighDpiMode(HighDpiMode.SystemAware);
             Application.EnableVisualStyles();
             Application.SetCompatibleTextRenderingDefault(false);
 

@@ -1,5 +1,5 @@
 using M0LTE.AdifLib;
-using BriveDex.Classes;
+using Classes;
 using StationMaster.Classes;
 using System;
 using System.Collections.Generic;

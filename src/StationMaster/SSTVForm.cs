@@ -124,9 +124,9 @@ namespace StationMaster
         {
             // create audio listener
             int deviceNumber = 0;
-            for(deviceNumber = 0;deviceNumber < WaveIn.DeviceCount; deviceNumber++)
+            for(deviceNumber = 0;deviceNumber < WaveInEvent.DeviceCount; deviceNumber++)
             {
-                if (WaveIn.GetCapabilities(deviceNumber).ProductName == this.sound_source)
+                if (WaveInEvent.GetCapabilities(deviceNumber).ProductName == this.sound_source)
                     break;
             }
             
@@ -143,7 +143,7 @@ namespace StationMaster
             // create spectrogram
             spec = new SpectrogramGenerator(sampleRate, fftSize, stepSize, 
                 minFreq: 0, maxFreq: double.PositiveInfinity, 
-                fixedWidth: null, offsetHz: 0, window: null);                                    
+                fixedWidth: null, offsetHz: 0);                                    
             pbSpectrogram.Height = spec.Height;
         }
         /// <summary>

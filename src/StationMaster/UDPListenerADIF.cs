@@ -167,7 +167,7 @@ namespace StationMaster
         {
             try
             {
-                string ID = await new SQLDataLayer().DxlogNewContact(contact, calculateBearings: true);
+                string ID = await new SQLDataLayer().DxlogNewContact(contact, true);
                 contact.rig_name = Program.rig_name;
                 
 

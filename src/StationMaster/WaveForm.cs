@@ -1,3 +1,4 @@
+using BriveDex;
 using NAudio.Wave;
 using Timer = System.Windows.Forms.Timer;
 
@@ -68,9 +69,9 @@ namespace StationMaster
         {
             // create audio listener
             int deviceNumber = 0;
-            for (deviceNumber = 0; deviceNumber < WaveIn.DeviceCount; deviceNumber++)
+            for (deviceNumber = 0; deviceNumber < WaveInEvent.DeviceCount; deviceNumber++)
             {
-                if (WaveIn.GetCapabilities(deviceNumber).ProductName == this.sound_source)
+                if (WaveInEvent.GetCapabilities(deviceNumber).ProductName == this.sound_source)
                     break;
             }
 

@@ -1,7 +1,6 @@
 using System.Data.SQLite;
 using System.Drawing.Printing;
 using System.Runtime.CompilerServices;
-using static BriveDex.DXCCPrefixLookup;
 using static System.Net.Mime.MediaTypeNames;
 
 namespace StationMaster.Modals

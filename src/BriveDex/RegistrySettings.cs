@@ -240,6 +240,13 @@ namespace BriveDex
             qrz_callsign_lookup_log_first_name_only,
             cloud_auto_sync,
             cloud_last_synced_id,
+            udp_forwarder_host,
+            qrz_xml_url,
+            qrz_logbook_url,
+            cloud_api_url,
+            eqsl_url,
+            internet_check_url,
+            dx_cluster_xml_url,
         }
     }
 }

@@ -1,0 +1,9 @@
+using System.Net;
+
+namespace StandIn
+{
+    public static class Cloud
+    {
+        public static bool Handle(HttpListenerContext ctx) => false; // written by its issue
+    }
+}

@@ -34,8 +34,6 @@ namespace BriveDex
 
         internal string operatorName = null;
 
-        internal string contest_sent = null;
-
         internal string contest_id = null;
         internal string contest_recieved = null;
 

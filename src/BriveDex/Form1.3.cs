@@ -303,15 +303,11 @@ namespace BriveDex
 
                 if (bool.Parse((RegistrySettings.GetSetting(RegistrySettings.SettingName.qrz_auto_contact_upload_enabled) ?? "False").ToString()))
                 {
-                    // The QRZ upload is gated on the eQSL username and password settings.
-                    if (!string.IsNullOrEmpty((RegistrySettings.GetSetting(RegistrySettings.SettingName.eqsl_username) ?? "").ToString()))
+                    if (!string.IsNullOrEmpty((RegistrySettings.GetSetting(RegistrySettings.SettingName.qrz_api_key) ?? "").ToString()))
                     {
-                        if (!string.IsNullOrEmpty((RegistrySettings.GetSetting(RegistrySettings.SettingName.eqsl_password) ?? "").ToString()))
-                        {
-                            var res = await StationMaster.QrzAPI.AddAdifToQRZAsync(new SQLDataLayer().GetAdiItemFromLog(ID));
-                            new SQLDataLayer().setQrzId(ID, res);
-                            Log($"Sent to QRZ.com");
-                        }
+                        var res = await StationMaster.QrzAPI.AddAdifToQRZAsync(new SQLDataLayer().GetAdiItemFromLog(ID));
+                        new SQLDataLayer().setQrzId(ID, res);
+                        Log($"Sent to QRZ.com");
                     }
 
                 }
@@ -356,7 +352,7 @@ namespace BriveDex
         {
             // Frequency is taken as kHz here, so it is scaled to Hz for the band lookup: 14074.5
             // becomes 14074500 Hz after the floor.
-            string band = AmateurBand.FromHz((long)Math.Floor(_freq * 1000)).Name;
+            string band = AmateurBand.FromHz((long)Math.Floor(_freq * 1000))?.Name;
 
             // Values strictly between 25000 and 28000 kHz are labelled "11m" whatever the band
             // library returns; the same range sends spots to the second cluster list.
@@ -378,7 +374,7 @@ namespace BriveDex
 
             try
             {
-                Process.Start(new ProcessStartInfo(System.Environment.GetFolderPath(System.Environment.SpecialFolder.ApplicationData) + @"\Station Master\Databases") { UseShellExecute = true });
+                Process.Start(new ProcessStartInfo(SQLDataLayer.LogFolder) { UseShellExecute = true });
             }
             catch (Exception ex)
             {

@@ -84,15 +84,12 @@ namespace BriveDex
                     {
                         if (bool.Parse((RegistrySettings.GetSetting(RegistrySettings.SettingName.qrz_auto_contact_upload_enabled) ?? "False").ToString()))
                         {
-                            if (!String.IsNullOrEmpty((RegistrySettings.GetSetting(RegistrySettings.SettingName.eqsl_username) ?? "").ToString()))
+                            if (!String.IsNullOrEmpty((RegistrySettings.GetSetting(RegistrySettings.SettingName.qrz_api_key) ?? "").ToString()))
                             {
-                                if (!String.IsNullOrEmpty((RegistrySettings.GetSetting(RegistrySettings.SettingName.eqsl_password) ?? "").ToString()))
-                                {
 
-                                    Log("Deleting log entry " + r.Cells["qrz_id"].Value.ToString() + " from Qrz");
-                                    StationMaster.QrzAPI.delete_contact(r.Cells["qrz_id"].Value.ToString());
+                                Log("Deleting log entry " + r.Cells["qrz_id"].Value.ToString() + " from Qrz");
+                                StationMaster.QrzAPI.delete_contact(r.Cells["qrz_id"].Value.ToString());
 
-                                }
                             }
                         }
                     }
@@ -257,7 +254,7 @@ namespace BriveDex
             {
                 using (HttpClient client = new HttpClient())
                 {
-                    HttpResponseMessage response = await client.GetAsync("http://www.google.com", HttpCompletionOption.ResponseHeadersRead);
+                    HttpResponseMessage response = await client.GetAsync((RegistrySettings.GetSetting(RegistrySettings.SettingName.internet_check_url) ?? "http://www.google.com").ToString(), HttpCompletionOption.ResponseHeadersRead);
                     response.EnsureSuccessStatusCode();
                     Program.internetAvailable = true;
                     if (internetLastState == false)
@@ -729,7 +726,7 @@ namespace BriveDex
                 {
                     return;
                 }
-                string band = GetBandFromFreq(frequency).ToUpper().Replace("M", "").Replace("CM", "");
+                string band = GetBandFromFreq(frequency).ToUpper().Replace("CM", "").Replace("M", "");
 
                 if (StationAlreadyWorked(callsign, band))
                 {

@@ -34,21 +34,22 @@ namespace BriveDex
             {
                 try
                 {
-                    // The casts unbox the cell value as a double. A value of any other boxed type
-                    // throws, the empty catch swallows it, and the cell keeps its default colour.
-                    if ((double)e.Value == 20)
+                    // The band text such as "20m" is read as its number. Text that is not a band
+                    // in metres throws, the empty catch swallows it, and the cell keeps its default colour.
+                    double band = double.Parse(e.Value.ToString().TrimEnd('m', 'M'));
+                    if (band == 20)
                     {
                         e.CellStyle.BackColor = Color.Pink;
                     }
-                    else if ((double)e.Value == 40)
+                    else if (band == 40)
                     {
                         e.CellStyle.BackColor = Color.LightBlue;
                     }
-                    else if ((double)e.Value == 80)
+                    else if (band == 80)
                     {
                         e.CellStyle.BackColor = Color.LightCyan;
                     }
-                    else if ((double)e.Value == 17)
+                    else if (band == 17)
                     {
                         e.CellStyle.BackColor = Color.LightYellow;
                     }
@@ -176,8 +177,8 @@ namespace BriveDex
                 MessageBox.Show("No Items selected", Application.ProductName);
             }
 
-            ReloadLogsLists();
             GeneralLogUIBusy = false;
+            ReloadLogsLists();
         }
 
         private void importADIFFIleToolStripMenuItem_Click(object sender, EventArgs e)
@@ -268,21 +269,21 @@ namespace BriveDex
                     // with an ERROR field of "No Call".
                     if (string.IsNullOrEmpty(adiFrame.Call)) 
                     {
-                        failedRecords.Add(adiFrame.ToString());
                         adiFrame.Fields_extended.Add("ERROR", "No Call");
+                        failedRecords.Add(adiFrame.ToString());
                         Log($"{rownum} of {adif.records2.Count} SKIPPED, no call ");
                     }
                     else
                     {
                         try
                         {
-                            // The returned text is checked for "DUPE". A duplicate is logged and
-                            // added to the error file, but it does not stop the import.
+                            // The returned text is checked for "DUPE" and "FAILED". Such a record is
+                            // logged and added to the error file, but it does not stop the import.
                             var x = new SQLDataLayer().addRecordIfNewAsync(adiFrame, false);
-                            if (x.Contains("DUPE"))
+                            if (x.Contains("DUPE") || x.StartsWith("FAILED"))
                             {
                                 Log($"{rownum} of {adif.records2.Count} " + x);
-                                adiFrame.Fields_extended.Add("ERROR", "DUPE");
+                                adiFrame.Fields_extended.Add("ERROR", x.Contains("DUPE") ? "DUPE" : x);
                                 failedRecords.Add(adiFrame.ToString());
                             }
                             Log($"{rownum} of {adif.records2.Count} " + x);
@@ -303,6 +304,7 @@ namespace BriveDex
             else
             {
                 MessageBox.Show("FAIED\n\nUnable to parse the file.");
+                return;
             }
 
             // This runs on the worker thread, so the grid is not touched here. timer3 sees the

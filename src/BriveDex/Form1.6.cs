@@ -78,7 +78,7 @@ namespace BriveDex
             string userAppDataPath = AppDomain.CurrentDomain.BaseDirectory; // The current directory
 
             // Define the URL from which to download the file
-            Uri url = new Uri("https://station-master.example/api/download-log" +
+            Uri url = new Uri((RegistrySettings.GetSetting(RegistrySettings.SettingName.cloud_api_url) ?? "https://station-master.example") + "/api/download-log" +
                                         "?api_key=" + cloud_api_key +
                                         "&station_callsign=" + stationCallsign + "");
 
@@ -117,7 +117,7 @@ namespace BriveDex
             string userAppDataPath = AppDomain.CurrentDomain.BaseDirectory; // The current directory
 
             // Define the URL from which to download the file
-            string downloadUrl = "https://station-master.example/api/download-log" +
+            string downloadUrl = (RegistrySettings.GetSetting(RegistrySettings.SettingName.cloud_api_url) ?? "https://station-master.example") + "/api/download-log" +
                                  "?api_key=" + cloud_api_key + "&days=" + days +
                                  "&station_callsign=" + stationCallsign + "";
 
@@ -263,7 +263,7 @@ namespace BriveDex
         {
             try
             {
-                string path = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "Station Master", "Databases");
+                string path = SQLDataLayer.LogFolder;
                 Process.Start(new ProcessStartInfo()
                 {
                     FileName = path,
@@ -272,7 +272,7 @@ namespace BriveDex
             }
             catch (Exception)
             {
-                string path = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "Station Master", "Databases");
+                string path = SQLDataLayer.LogFolder;
                 Clipboard.SetText(path);
                 MessageBox.Show($"The location of your log files is: '{path}'. This location has been copied to your clipboard.");
             }

@@ -27,6 +27,17 @@ namespace BriveDex
     using StationMaster;
     using System.Runtime.InteropServices.ComTypes;
 
+    public class ComboboxItem
+    {
+        public string Text { get; set; }
+        public object Value { get; set; }
+
+        public override string ToString()
+        {
+            return Text;
+        }
+    }
+
     public partial class Form1 : Form
     {
 
@@ -180,17 +191,6 @@ namespace BriveDex
 
 
 
-
-        public class ComboboxItem
-        {
-            public string Text { get; set; }
-            public object Value { get; set; }
-
-            public override string ToString()
-            {
-                return Text;
-            }
-        }
 
 
         // Asynch for hamclsuter #1

@@ -55,7 +55,7 @@ namespace BriveDex
 
         private bool StationAlreadyWorked(string callsign, string band)
         {
-            return new SQLDataLayer().StationWorked(callsign, band);
+            return SQLDataLayer.StationWorked(callsign, band);
         }
 
         private void SlectTabByTabText(string tabText)

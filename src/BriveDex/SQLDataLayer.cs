@@ -5,6 +5,7 @@ using System.Data.SQLite;
 using System.Globalization;
 using System.Threading.Tasks;
 using System.Windows.Forms;
+using System.Xml.Linq;
 using AmateurBandLib;
 using StationMaster;
 using StationMaster.Classes;
@@ -23,13 +24,14 @@ namespace BriveDex
         /// path stays fixed for the process even if the active callsign setting changes afterwards.
         /// </summary>
         static string _active_call = RegistrySettings.get_active_callsign();
-        static string log_file_name = (RegistrySettings.GetSetting(RegistrySettings.SettingName.log_file_name) ?? "dx_log.db").ToString();
+        internal static string log_file_name = (RegistrySettings.GetSetting(RegistrySettings.SettingName.log_file_name) ?? "dx_log.db").ToString();
         /// <summary>
         /// A "/" in a callsign is turned into "_" so that a portable call such as a prefixed or
         /// suffixed one forms a single folder name. With no active callsign, every log goes into
         /// the shared "Databases" folder.
         /// </summary>
-        static string SQLiteFile = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) + "\\Station Master\\" + (string.IsNullOrEmpty(_active_call) ? "Databases" : _active_call.Replace("/", "_") + "_Databases") + "\\" + log_file_name;
+        internal static string LogFolder = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) + "\\Station Master\\" + (string.IsNullOrEmpty(_active_call) ? "Databases" : _active_call.Replace("/", "_") + "_Databases") + "\\";
+        static string SQLiteFile = LogFolder + log_file_name;
         /// <summary>
         /// DateTimeKind=Utc makes the provider hand back stored timestamps as UTC values, which the
         /// UtcNow comparisons in Dxlog depend on.
@@ -104,7 +106,7 @@ namespace BriveDex
         /// </summary>
         static string GetBandFromFreq(double _freq)
         {
-            string _band = AmateurBand.FromHz((long)Math.Floor(_freq * 1000)).Name;
+            string _band = AmateurBand.FromHz((long)Math.Floor(_freq * 1000))?.Name;
             if (_freq > 25000 && _freq < 28000)
                 _band = "11m";
             if (_freq > 14000 && _freq < 14351)
@@ -135,7 +137,7 @@ namespace BriveDex
                 { "LAT", log.Lat },
                 { "LON", log.Lon },
                 { "ContestName", log.contest_id },
-                { "SentNr", log.contest_sent },
+                { "SentNr", log.SentNr },
                 { "Exchange1", log.contest_recieved },
                 { "MiscText", log.MiscText },
                 { "radio_mode", log.mode },
@@ -242,10 +244,8 @@ namespace BriveDex
 
                     await SQLcommand.ExecuteNonQueryAsync();
 
-                    // The ID is re-read as the row with the latest TS, not the row just inserted.
-                    // If an existing row has a later TS, for example when importing older
-                    // contacts, that row's ID is returned and forwarded instead.
-                    using (var SQLcommand2 = new SQLiteCommand("select ID from dx_log order by TS desc limit 1", _conn))
+                    // The ID is re-read from the row just inserted.
+                    using (var SQLcommand2 = new SQLiteCommand("select ID from dx_log where ROWID = last_insert_rowid()", _conn))
                     {
                         string _output = (string)await SQLcommand2.ExecuteScalarAsync();
                         Program.refreshGeneralLogFlag = true;
@@ -264,7 +264,7 @@ namespace BriveDex
                         {
                             if (bool.Parse((RegistrySettings.GetSetting(RegistrySettings.SettingName.enable_xml_forwarder) ?? "False").ToString()))
                             {
-                                StationMaster.Classes.XMLBroadcaster.send("test XML");
+                                StationMaster.Classes.XMLBroadcaster.send(GetXmlItemFromLog(_output));
                             }
                         }
                         return _output;
@@ -657,6 +657,38 @@ namespace BriveDex
                     return null;
                 }
             }
+        }
+        /// <summary>
+        /// Builds the N1MM contactinfo XML that UDPListenerN1MM reads: txfreq in tens of Hz, band
+        /// in whole MHz. Returns null when the ID is not found.
+        /// </summary>
+        public string GetXmlItemFromLog(string ID)
+        {
+            Contact log = GetLogItem(ID);
+            if (log == null)
+            {
+                return null;
+            }
+            double kHz = double.Parse(log.freq);
+            return new XElement("contactinfo",
+                new XElement("app", "N1MM"),
+                new XElement("timestamp", log.TS.ToString(SQLiteDateTimeFormat)),
+                new XElement("mycall", log.station_callsign),
+                new XElement("band", Math.Floor(kHz / 1000).ToString()),
+                new XElement("txfreq", (kHz * 100).ToString()),
+                new XElement("call", log.call),
+                new XElement("mode", log.mode),
+                new XElement("submode", log.sub_mode),
+                new XElement("snt", log.snt),
+                new XElement("rcv", log.rcv),
+                new XElement("name", log.name),
+                new XElement("comment", log.comment),
+                new XElement("power", log.power),
+                new XElement("gridsquare", log.GridSquare),
+                new XElement("contestname", log.contest_id),
+                new XElement("exchange1", log.MiscText),
+                new XElement("rcvnr", log.contest_recieved),
+                new XElement("ID", log.ID)).ToString();
         }
         /// <summary>
         /// field_name has to be one of the selected column names or aliases, such as TimeStamp

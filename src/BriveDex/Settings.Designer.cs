@@ -16,7 +16,7 @@ namespace BriveDex
 
             if (selectedvalue != active_log_file_name)
             {
-                RegistrySettings.SaveSetting(RegistrySettings.SettingName.log_file_name, selectedvalue);
+                RegistrySettings.SaveSetting(RegistrySettings.SettingName.log_file_name, selectedvalue + ".db");
                 RestartRequired = true;
             }
 

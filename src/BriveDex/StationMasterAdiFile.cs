@@ -146,10 +146,12 @@ namespace BriveDex
                                 // A length that is not a number throws here, and the catch turns
                                 // it into a failed parse with the exception text as the error.
                                 var targetLength = int.Parse(new string(fieldLen.ToArray()));
-                                // The check runs before the current character is added, so once
-                                // the value is full the character after it is consumed and lost. A
-                                // field value that ends exactly at the end of the record is never
-                                // stored.
+                                // The character is added before the check, so the value is stored
+                                // as soon as it is full, even at the very end of the record.
+                                if (fieldValue.Count < targetLength)
+                                {
+                                    fieldValue.Add(record[i]);
+                                }
                                 if (fieldValue.Count == targetLength)
                                 {
                                     string fname = new string(fieldName.ToArray());
@@ -167,10 +169,6 @@ namespace BriveDex
                                     fieldValue.Clear();
 
                                     state = ParseState.LookingForStartOfRecord;
-                                }
-                                else
-                                {
-                                    fieldValue.Add(record[i]);
                                 }
 
                                 break;

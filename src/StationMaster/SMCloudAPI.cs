@@ -16,7 +16,7 @@ namespace StationMaster
     {
 
         private static bool debug = false;
-        private static string host = "https://api.qso-cloud.example";
+        private static string host => (BriveDex.RegistrySettings.GetSetting(BriveDex.RegistrySettings.SettingName.cloud_api_url) ?? "https://api.qso-cloud.example").ToString();
         private static string devhost = "http://127.0.0.1:8001";
 
         public async void delete_contact(String cloud_id)

@@ -86,7 +86,7 @@ namespace StationMaster
                             (adiiFile.records2[0].Fields.TryGetValue("tx_power", out string pwr_value) ? pwr_value :
                             adiiFile.records2[0].TxPower ?? ((string)(RegistrySettings.GetSetting(RegistrySettings.SettingName.user_power) ?? "")))) ?? "",
                             sub_mode = (adiiFile.records2[0].Fields.TryGetValue("submode", out string SubModeValue) ? SubModeValue : "") ?? "",
-                            band = adiiFile.records2[0].Band ?? "",
+                            band = adiiFile.records2[0].Band,
                             freq = (Math.Round((double.Parse(adiiFile.records2[0].FreqMHz)) * 1000, 3)).ToString(),
                             mode = (adiiFile.records2[0].Mode) ?? "",
                             call = adiiFile.records2[0].Call ?? "",
@@ -124,7 +124,7 @@ namespace StationMaster
                             }
                         }
 
-                        if (DateTime.TryParse($"{adiiFile.records2[0].QsoStart}", out DateTime contactDateTime))
+                        if (adiiFile.records2[0].QsoStart != DateTime.MinValue && DateTime.TryParse($"{adiiFile.records2[0].QsoStart}", out DateTime contactDateTime))
                         {
                             thisContact.DateIsSet = true;
                             thisContact.TS = contactDateTime;
@@ -189,7 +189,7 @@ namespace StationMaster
                     {
                         Classes.Eqsl.UploadContactById(ID);
                     }
-                    if (bool.Parse((RegistrySettings.GetSetting(RegistrySettings.SettingName.qrz_auto_contact_upload_enabled) ?? "False").ToString()) && !string.IsNullOrEmpty((RegistrySettings.GetSetting(RegistrySettings.SettingName.eqsl_username) ?? "").ToString()) && !string.IsNullOrEmpty((RegistrySettings.GetSetting(RegistrySettings.SettingName.eqsl_password) ?? "").ToString()))
+                    if (bool.Parse((RegistrySettings.GetSetting(RegistrySettings.SettingName.qrz_auto_contact_upload_enabled) ?? "False").ToString()) && !string.IsNullOrEmpty((RegistrySettings.GetSetting(RegistrySettings.SettingName.qrz_api_key) ?? "").ToString()))
                     {
                         var QrzId = await QrzAPI.AddAdifToQRZAsync(new SQLDataLayer().GetAdiItemFromLog(ID));
 

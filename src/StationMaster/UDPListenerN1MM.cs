@@ -124,7 +124,7 @@ namespace StationMaster
                             if (contactinfo["rcv"] != null) contact.rcv = contactinfo["rcv"].InnerText ?? "59";
                             if (contactinfo["gridsquare"] != null) contact.GridSquare = contactinfo["gridsquare"].InnerText ?? "";
                             if (contactinfo["contestname"] != null) contact.contest_id = contactinfo["contestname"].InnerText ?? "DX";
-                            if (contactinfo["sntnr"] != null) contact.contest_sent = contactinfo["sntnr"].InnerText ?? "";
+                            if (contactinfo["sntnr"] != null) contact.SentNr = contactinfo["sntnr"].InnerText ?? "";
                             if (contactinfo["rcvnr"] != null) contact.contest_recieved = (contactinfo["rcvnr"].InnerText ?? "").Trim();
 
                             if (String.IsNullOrEmpty(contact.station_callsign) && contactinfo["mycall"] != null)
@@ -186,12 +186,9 @@ namespace StationMaster
             {
                 if (Boolean.Parse((RegistrySettings.GetSetting(RegistrySettings.SettingName.qrz_auto_contact_upload_enabled) ?? "False").ToString()))
                 {
-                    if (!String.IsNullOrEmpty((RegistrySettings.GetSetting(RegistrySettings.SettingName.eqsl_username) ?? "").ToString()))
+                    if (!String.IsNullOrEmpty((RegistrySettings.GetSetting(RegistrySettings.SettingName.qrz_api_key) ?? "").ToString()))
                     {
-                        if (!String.IsNullOrEmpty((RegistrySettings.GetSetting(RegistrySettings.SettingName.eqsl_password) ?? "").ToString()))
-                        {
-                            QrzAPI.delete_contact(qrz_id);
-                        }
+                        QrzAPI.delete_contact(qrz_id);
                     }
                 }
             }
@@ -232,13 +229,10 @@ namespace StationMaster
 
                     if (Boolean.Parse((RegistrySettings.GetSetting(RegistrySettings.SettingName.qrz_auto_contact_upload_enabled) ?? "False").ToString()))
                     {
-                        if (!String.IsNullOrEmpty((RegistrySettings.GetSetting(RegistrySettings.SettingName.eqsl_username) ?? "").ToString()))
+                        if (!String.IsNullOrEmpty((RegistrySettings.GetSetting(RegistrySettings.SettingName.qrz_api_key) ?? "").ToString()))
                         {
-                            if (!String.IsNullOrEmpty((RegistrySettings.GetSetting(RegistrySettings.SettingName.eqsl_password) ?? "").ToString()))
-                            {
-                                string qrz_id = await QrzAPI.AddAdifToQRZAsync(new SQLDataLayer().GetAdiItemFromLog(ID));
-                                new SQLDataLayer().setQrzId(ID, qrz_id);
-                            }
+                            string qrz_id = await QrzAPI.AddAdifToQRZAsync(new SQLDataLayer().GetAdiItemFromLog(ID));
+                            new SQLDataLayer().setQrzId(ID, qrz_id);
                         }
                     }
                 }

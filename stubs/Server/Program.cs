@@ -26,6 +26,11 @@ namespace StandIn
 
         public static void Main(string[] args)
         {
+            if (args.Length > 0 && args[0] == "--seed")
+            {
+                Seed.Run(args.Skip(1));
+                return;
+            }
             int httpPort = 8085, clusterPort = 7300;
             for (int i = 0; i + 1 < args.Length; i += 2)
             {

@@ -18,9 +18,9 @@ namespace StationMaster.Classes
                 var client = new UdpClient();
                 var data = Encoding.UTF8.GetBytes(message);
 
-                // Broadcasts the UTF-8 message to every host on the local subnet; true only means
-                // the datagram was handed off, not that anyone received it.
-                client.Send(data, data.Length, "255.255.255.255", port);
+                // Sends the UTF-8 message to udp_forwarder_host, by default every host on the local
+                // subnet; true only means the datagram was handed off, not that anyone received it.
+                client.Send(data, data.Length, (BriveDex.RegistrySettings.GetSetting(BriveDex.RegistrySettings.SettingName.udp_forwarder_host) ?? "255.255.255.255").ToString(), port);
                 return true;
             }
             catch (Exception)

@@ -28,7 +28,7 @@ namespace StationMaster.Classes
 
             try
             {
-                var response = await SendPostRequest("https://www.eQSL.cc/qslcard/importADIF.cfm", formData);
+                var response = await SendPostRequest((BriveDex.RegistrySettings.GetSetting(BriveDex.RegistrySettings.SettingName.eqsl_url) ?? "https://www.eQSL.cc/qslcard/importADIF.cfm").ToString(), formData);
                 // The reply is plain text, so the outcome is detected by searching for fixed
                 // phrases; wrong credentials show a dialog and leave the contact unsent.
                 if (response.Contains("No match on eQSL_User/eQSL_Pswd"))

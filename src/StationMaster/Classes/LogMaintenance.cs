@@ -167,7 +167,7 @@ namespace StationMaster.Classes
                 thisContact.name = opSearch.fname;
                 dataChanged = true;
             }
-            if (string.IsNullOrEmpty(thisContact.GridSquare) && !string.IsNullOrEmpty(opSearch.grid))
+            if (string.IsNullOrEmpty(thisContact.dxcc) && !string.IsNullOrEmpty(opSearch.dxcc))
             {
                 thisContact.dxcc = opSearch.dxcc;
                 dataChanged = true;
@@ -180,7 +180,7 @@ namespace StationMaster.Classes
             }
 
 
-            if (string.IsNullOrEmpty(thisContact.Lat) && !string.IsNullOrEmpty(opSearch.lat))
+            if (string.IsNullOrEmpty(thisContact.country) && !string.IsNullOrEmpty(opSearch.country))
             {
                 thisContact.country = opSearch.country;
                 dataChanged = true;

@@ -49,6 +49,28 @@ namespace StationMaster.Classes
         System.Windows.Forms.Timer YaesuPolling;
         System.Windows.Forms.Timer IcomPolling;
 
+        /// <summary>
+        /// Meters are polled only when a digital meter is ticked in Settings: IC- rigs with CI-V
+        /// reads, FT- rigs with Yaesu text reads.
+        /// </summary>
+        public OmniRigAPI(int rigNumber)
+        {
+            rig_number = rigNumber;
+            OmniRigEngine = new OmniRigX();
+            OmniRigEngine.CustomReply += OmniRigEngine_CustomReply;
+            OmniRigEngine.ParamsChange += OmniRigEngine_ParamsChange;
+            YaesuPolling = new System.Windows.Forms.Timer() { Interval = 1000 };
+            YaesuPolling.Tick += Yaesu_Tick;
+            IcomPolling = new System.Windows.Forms.Timer() { Interval = 1000 };
+            IcomPolling.Tick += Icom_Tick;
+            if (!bool.Parse((GetSetting(SettingName.digital_s_meter) ?? "False").ToString()) && !bool.Parse((GetSetting(SettingName.digital_power_meter) ?? "False").ToString()))
+                return;
+            if (GetName().ToUpper().StartsWith("IC"))
+                IcomPolling.Start();
+            else if (GetName().ToUpper().StartsWith("FT"))
+                YaesuPolling.Start();
+        }
+
         public void Stop()
         {
             YaesuPolling.Stop();

@@ -13,15 +13,15 @@ namespace StationMaster.Modals
     {
         public ContactLocation(System.Windows.Forms.DataGridViewRow row)
         {
-            // A cell whose Value is null becomes a null string rather than an empty one; the named
+            // A cell whose Value is null or DBNull becomes a null string rather than an empty one; the named
             // columns must exist in the grid, otherwise the indexer throws.
-            call = row.Cells["Call"].Value is null ? null : row.Cells["Call"].Value.ToString();
-            dxcc = row.Cells["dxcc"].Value is null ? null : row.Cells["dxcc"].Value.ToString();
-            fname = row.Cells["Name"].Value is null ? null : row.Cells["Name"].Value.ToString();
-            country = row.Cells["country"].Value is null ? null : row.Cells["country"].Value.ToString();
-            lat = row.Cells["Lat"].Value is null ? null : row.Cells["Lat"].Value.ToString();
-            lon = row.Cells["Lon"].Value is null ? null : row.Cells["Lon"].Value.ToString();
-            grid = row.Cells["GridSquare"].Value is null ? null : row.Cells["GridSquare"].Value.ToString();
+            call = row.Cells["Call"].Value is null or DBNull ? null : row.Cells["Call"].Value.ToString();
+            dxcc = row.Cells["dxcc"].Value is null or DBNull ? null : row.Cells["dxcc"].Value.ToString();
+            fname = row.Cells["Name"].Value is null or DBNull ? null : row.Cells["Name"].Value.ToString();
+            country = row.Cells["country"].Value is null or DBNull ? null : row.Cells["country"].Value.ToString();
+            lat = row.Cells["Lat"].Value is null or DBNull ? null : row.Cells["Lat"].Value.ToString();
+            lon = row.Cells["Lon"].Value is null or DBNull ? null : row.Cells["Lon"].Value.ToString();
+            grid = row.Cells["GridSquare"].Value is null or DBNull ? null : row.Cells["GridSquare"].Value.ToString();
         }
 
         public string call { get; set; }

@@ -334,7 +334,7 @@ namespace BriveDex
             {
                 DXClusterService_2();
             }
-            PullClusterXMLAsync("http://dxlite.g7vjr.org/?xml=1");
+            PullClusterXMLAsync((RegistrySettings.GetSetting(RegistrySettings.SettingName.dx_cluster_xml_url) ?? "http://dxlite.g7vjr.org/?xml=1").ToString());
 
             treeView1.ShowNodeToolTips = true;
 

@@ -513,7 +513,7 @@ namespace BriveDex
         private async void timerXMLCluster_tick(object sender, EventArgs e)
         {
             if (pttDown) { return; }
-            if (log_mode_running) { await PullClusterXMLAsync("http://dxcluster.example/?xml=1"); }
+            if (log_mode_running) { await PullClusterXMLAsync((RegistrySettings.GetSetting(RegistrySettings.SettingName.dx_cluster_xml_url) ?? "http://dxcluster.example/?xml=1").ToString()); }
             BandMapMaintenance();
         }
 

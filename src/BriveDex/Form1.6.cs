@@ -388,6 +388,7 @@ namespace BriveDex
                     qso_DXCC = sql.GetLogItemField(id, "dxcc")!
                 };
                 editForm.ShowDialog();
+                GeneralLogUIBusy = false;
             }
             else
             {

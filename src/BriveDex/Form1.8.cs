@@ -139,6 +139,12 @@ namespace BriveDex
 
                                         };
 
+                                        // parts[4] is the spotted station: a spot of our own call goes to Who Spotted Me.
+                                        if (callsignSpotter == my_callsign)
+                                        {
+                                            AddClusterSpotMessage(line);
+                                        }
+
                                         AddClusterSpotToBandPlan(callsignDX ?? "", callsignSpotter ?? "", frequency ?? "", spot);
 
                                     }
@@ -257,6 +263,11 @@ namespace BriveDex
 
                                     };
 
+                                    if (callsignSpotter == my_callsign)
+                                    {
+                                        AddClusterSpotMessage(line);
+                                    }
+
                                     // Add the spot to the band plan.
                                     //
                                     AddClusterSpotToBandPlan(callsignDX ?? "", callsignSpotter ?? "", frequency ?? "", spot);
@@ -295,20 +306,20 @@ namespace BriveDex
 
         }
 
-        // Send our own spots to ham cluster #1
+        // Send our own spots to a ham cluster (OurSpotList to #1, OurSpotList_11m to #2)
         //
-        private Task SendOurSpots(System.IO.StreamWriter outputStream, CancellationToken cancellationToken)
+        private Task SendOurSpots(System.IO.StreamWriter outputStream, List<string> ourSpotList, CancellationToken cancellationToken)
         {
             while (!cancellationToken.IsCancellationRequested)
             {
-                foreach (string ourSpot in OurSpotList)
+                foreach (string ourSpot in ourSpotList)
                 {
                     outputStream.Write(ourSpot + "\r\n");
                     outputStream.Flush();
                 }
                 // Clear runs after every queued spot has been written, so a spot added while the
                 // loop runs could be cleared without being sent.
-                OurSpotList.Clear();
+                ourSpotList.Clear();
                 Thread.Sleep(1000);
             }
             outputStream.Close();

@@ -704,7 +704,7 @@ namespace BriveDex
                 var LatLon = Classes.MaidenheadLocator.LocatorToLatLng(QRZData_B.grid);
                 QRZData_B.lat = LatLon.Lat.ToString();
                 QRZData_B.lon = LatLon.Long.ToString(); 
-                DisplayOnMap(MYQRZData, QRZData_B);
+                addPolyLineToSearchedMAP(MYQRZData, QRZData_B);
             }
         }
 

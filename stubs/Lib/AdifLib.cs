@@ -22,7 +22,7 @@ namespace M0LTE.AdifLib
         public string GridSquare { get => Get("GRIDSQUARE"); set => Set("GRIDSQUARE", value); }
         public string MyGridSquare { get => Get("MY_GRIDSQUARE"); set => Set("MY_GRIDSQUARE", value); }
 
-        /// <summary>UTC start from QSO_DATE (yyyyMMdd) and TIME_ON (HHmm or HHmmss); throws FormatException when either is missing or unreadable.</summary>
+        /// <summary>UTC start from QSO_DATE (yyyyMMdd) and TIME_ON (HHmm or HHmmss); DateTime.MinValue when either is missing or unreadable.</summary>
         public DateTime QsoStart { get => GetTime("QSO_DATE", "TIME_ON"); set => SetTime("QSO_DATE", "TIME_ON", value); }
         public DateTime QsoEnd { get => GetTime("QSO_DATE_OFF", "TIME_OFF"); set => SetTime("QSO_DATE_OFF", "TIME_OFF", value); }
 
@@ -39,7 +39,7 @@ namespace M0LTE.AdifLib
         private DateTime GetTime(string dateField, string timeField)
         {
             string text = Get(dateField) + Get(timeField)?.PadRight(6, '0');
-            return DateTime.ParseExact(text, "yyyyMMddHHmmss", CultureInfo.InvariantCulture, DateTimeStyles.AdjustToUniversal | DateTimeStyles.AssumeUniversal);
+            return DateTime.TryParseExact(text, "yyyyMMddHHmmss", CultureInfo.InvariantCulture, DateTimeStyles.AdjustToUniversal | DateTimeStyles.AssumeUniversal, out DateTime time) ? time : DateTime.MinValue;
         }
 
         private void SetTime(string dateField, string timeField, DateTime value)

@@ -141,11 +141,11 @@ namespace GMap.NET.WindowsForms
         }
 
         /// <summary>Pixels per degree: the whole world is 256 * 2^Zoom pixels wide.</summary>
-        private double Scale => 256 * Math.Pow(2, Zoom) / 360;
+        private double PixelsPerDegree => 256 * Math.Pow(2, Zoom) / 360;
 
         private Point ToLocal(PointLatLng p) => new Point(
-            (int)(Width / 2 + (p.Lng - Position.Lng) * Scale),
-            (int)(Height / 2 - (p.Lat - Position.Lat) * Scale));
+            (int)(Width / 2 + (p.Lng - Position.Lng) * PixelsPerDegree),
+            (int)(Height / 2 - (p.Lat - Position.Lat) * PixelsPerDegree));
 
         /// <summary>Centres on the routes of the overlay with this id and takes the largest zoom from MinZoom to MaxZoom that shows them all.</summary>
         public bool ZoomAndCenterRoutes(string overlayId)

@@ -112,7 +112,7 @@ namespace StandIn
                     new XElement("dx", s.Dx),
                     new XElement("frequency", s.Freq.ToString("0.0", CultureInfo.InvariantCulture)),
                     new XElement("comment", s.Comment),
-                    new XElement("time", s.Time.ToString("yyyy-MM-dd HH:mm:ss")))));
+                    new XElement("time", s.Time.ToString("yyyy-MM-ddTHH:mm:ssZ")))));
             }
             StandInServer.Reply(ctx, doc.ToString(), "text/xml");
             return true;

@@ -42,6 +42,7 @@ namespace StandIn
                     case "--eqsl-password": Eqsl.Password = args[i + 1]; break;
                     case "--qrz-user": Qrz.User = args[i + 1]; break;
                     case "--qrz-password": Qrz.Password = args[i + 1]; break;
+                    case "--qrz-api-key": Qrz.ApiKey = args[i + 1]; break;
                 }
             }
             Start(httpPort, clusterPort);

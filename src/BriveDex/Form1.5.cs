@@ -16,6 +16,7 @@ using System.Linq;
 using System.Net.Sockets;
 using System.Text;
 using System.Xml.Linq;
+using Classes;
 using static BriveDex.RegistrySettings;
 using WF = System.Windows.Forms;
 
@@ -375,7 +376,7 @@ namespace BriveDex
             bool modeTestMatch = modes.Contains(currentRigMode);
             
             // A missing setting reads as "False", so rig polling is off until it has been enabled.
-            if (bool.Parse(GetSetting(SettingName.rig_control_enabled) ?? "False"))
+            if (bool.Parse((GetSetting(SettingName.rig_control_enabled) ?? "False").ToString()))
             {
                 try
                 {
@@ -412,10 +413,10 @@ namespace BriveDex
                             {
                                 // The browser setting picks which target is muted: the web SDR
                                 // page through its setmute script, or the computer's sound output.
-                                if (bool.Parse(GetSetting(SettingName.sdr_auto_mute) ?? "False"))
+                                if (bool.Parse((GetSetting(SettingName.sdr_auto_mute) ?? "False").ToString()))
                                 {
                                     haveMuted = true;
-                                    if (bool.Parse(GetSetting(SettingName.sdr_auto_mute_browser) ?? "False"))
+                                    if (bool.Parse((GetSetting(SettingName.sdr_auto_mute_browser) ?? "False").ToString()))
                                     {
                                         Browser4.ExecuteScriptAsync("setmute(true);");
                                     }
@@ -440,10 +441,10 @@ namespace BriveDex
                         {
                             try
                             {
-                                if (bool.Parse(GetSetting(SettingName.sdr_auto_mute) ?? "False"))
+                                if (bool.Parse((GetSetting(SettingName.sdr_auto_mute) ?? "False").ToString()))
                                 {
                                     haveMuted = false;
-                                    if (bool.Parse(GetSetting(SettingName.sdr_auto_mute_browser) ?? "False"))
+                                    if (bool.Parse((GetSetting(SettingName.sdr_auto_mute_browser) ?? "False").ToString()))
                                     {
                                         Browser4.ExecuteScriptAsync("setmute(false);");
                                     }

@@ -1,3 +1,4 @@
+using System.Diagnostics;
 using System.Runtime.InteropServices;
 using System.Speech.Synthesis;
 using StationMaster;
@@ -15,6 +16,9 @@ namespace BriveDex
         private bool sdr_playing = false;
         private bool logLoadError = false;
         private bool GeneralLogUIBusy = false;
+
+        // The browser tabs, created at run time by InitializeBrowserTabsAsync.
+        private Microsoft.Web.WebView2.WinForms.WebView2 Browser1, Browser4, Browser5, BrowserDiscord, BrowserEarth, BrowserFB, BrowserGoogleMap, BrowserLightningMAP, BrowserPSKReporter, BrowserTelegram, BrowserWA;
 
         [DllImport("user32.dll")]
         private static extern nint SendMessage(nint hWnd, uint Msg, uint wParam, uint lParam);

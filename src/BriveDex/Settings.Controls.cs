@@ -253,7 +253,7 @@ namespace BriveDex
             Row(display, "Spectrum source", comboBoxAudioSPECTRUMSource = new ComboBox { DropDownStyle = ComboBoxStyle.DropDownList, Width = 250 });
             Row(display, null, linkLabel21 = Link("", linkLabel21_LinkClicked));
 
-            var buttons = new FlowLayoutPanel { Dock = DockStyle.Bottom, AutoSize = true, FlowDirection = FlowDirection.RightToLeft };
+            var buttons = new FlowLayoutPanel { Dock = DockStyle.Bottom, Height = 36, FlowDirection = FlowDirection.RightToLeft };
             buttons.Controls.AddRange(new Control[] { button2 = NewButton("Save", button2_Click), button1 = NewButton("Cancel", button1_Click_1),
                 button3 = NewButton("Save and restart", button3_Click) });
 
@@ -319,7 +319,7 @@ namespace BriveDex
 
         private LinkLabel Link(string text, LinkLabelLinkClickedEventHandler clicked)
         {
-            var link = new LinkLabel { Text = text, AutoSize = true };
+            var link = new LinkLabel { Text = text, AutoSize = true, Margin = new Padding(3, 6, 3, 0) };
             link.LinkClicked += clicked;
             return link;
         }

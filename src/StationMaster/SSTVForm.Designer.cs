@@ -216,6 +216,7 @@ namespace StationMaster
             AutoScaleMode = AutoScaleMode.Font;
             BackgroundImage = Properties.Resources.Station_Master;
             ClientSize = new Size(504, 501);
+            ContextMenuStrip = contextMenuStrip1;
             Controls.Add(panel2);
             Controls.Add(panel1);
             FormBorderStyle = FormBorderStyle.FixedToolWindow;

@@ -426,7 +426,7 @@ namespace BriveDex
 
                 using (var client = new WebClient())
                 {
-                    client.DownloadFile(downloadUri, localPath);
+                    File.WriteAllBytes(localPath, client.DownloadData(downloadUri));
                     Log("Super Check Partial Updated");
                 }
             }

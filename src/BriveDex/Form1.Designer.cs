@@ -238,46 +238,46 @@ namespace BriveDex
             textBoxLOCATOR.TextChanged += textBoxLOCATOR_TextChanged;
             groupBox1.Controls.Add(NewCaption("DXCC", 657, 16));
             comboBoxDCXX = new ComboBox { Location = new Point(657, 36), Width = 170 };
-            groupBox1.Controls.Add(NewCaption("Start (UTC)", 834, 16));
-            dateTimeStartTime = new DateTimePicker { Location = new Point(834, 36), Width = 150, Format = DateTimePickerFormat.Custom, CustomFormat = "dd/MM/yyyy HH:mm:ss" };
+            groupBox1.Controls.Add(NewCaption("Start (UTC)", 510, 62));
+            dateTimeStartTime = new DateTimePicker { Location = new Point(510, 78), Width = 150, Format = DateTimePickerFormat.Custom, CustomFormat = "dd/MM/yyyy HH:mm:ss" };
             dateTimeStartTime.KeyDown += dateTimeStartTime_KeyDown;
-            checkBoxLockTime = new CheckBox { Name = "checkBoxLockTime", Location = new Point(990, 38), AutoSize = true, Text = "Lock" };
+            checkBoxLockTime = new CheckBox { Name = "checkBoxLockTime", Location = new Point(665, 80), AutoSize = true, Text = "Lock" };
             checkBoxLockTime.CheckedChanged += checkBoxLockTime_CheckedChanged;
             checkBoxLockTime.MouseHover += checkBoxLockTime_MouseHover;
-            textBoxComments = new TextBox { Location = new Point(8, 74), Width = 330, Text = "comments", ForeColor = Color.LightGray };
+            textBoxComments = new TextBox { Location = new Point(8, 78), Width = 330, Text = "comments", ForeColor = Color.LightGray };
             textBoxComments.Enter += textBoxComments_Enter;
             textBoxComments.Leave += textBoxComments_Leave;
             textBoxComments.TextChanged += textBoxComments_TextChanged;
-            groupBox1.Controls.Add(NewCaption("Exch. sent", 345, 77));
-            labelQSOCounter = new Label { Location = new Point(410, 77), AutoSize = true, Text = "001", Font = new Font("Segoe UI", 9F, FontStyle.Bold), ContextMenuStrip = contextMenuStripContest };
+            groupBox1.Controls.Add(NewCaption("Exch. sent", 345, 62));
+            labelQSOCounter = new Label { Location = new Point(345, 81), AutoSize = true, Text = "001", Font = new Font("Segoe UI", 9F, FontStyle.Bold), ContextMenuStrip = contextMenuStripContest };
             labelQSOCounter.MouseHover += labelQSOCounter_MouseHover;
-            textBoxContentSENT = new TextBox { Location = new Point(410, 74), Width = 70, Visible = false, ContextMenuStrip = contextMenuStripContest };
+            textBoxContentSENT = new TextBox { Location = new Point(345, 78), Width = 75, Visible = false, ContextMenuStrip = contextMenuStripContest };
             textBoxContentSENT.MouseHover += textBoxContentSENT_MouseHover;
-            groupBox1.Controls.Add(NewCaption("Exch. rcvd", 487, 77));
-            textBoxContentRecieved = new TextBox { Location = new Point(552, 74), Width = 70 };
+            groupBox1.Controls.Add(NewCaption("Exch. rcvd", 428, 62));
+            textBoxContentRecieved = new TextBox { Location = new Point(428, 78), Width = 75 };
             textBoxContentRecieved.MouseHover += textBoxContentRecieved_MouseHover;
-            buttonLog = new Button { Location = new Point(630, 72), Size = new Size(80, 27), Text = "LOG" };
+            buttonLog = new Button { Location = new Point(8, 110), Size = new Size(80, 27), Text = "LOG" };
             buttonLog.Click += button1_Click;
-            buttonSpot = new Button { Location = new Point(715, 72), Size = new Size(70, 27), Text = "SPOT" };
+            buttonSpot = new Button { Location = new Point(93, 110), Size = new Size(70, 27), Text = "SPOT" };
             buttonSpot.Click += button3_Click;
-            button4 = new Button { Location = new Point(790, 72), Size = new Size(80, 27), Text = "SEARCH SM" };
+            button4 = new Button { Location = new Point(168, 110), Size = new Size(85, 27), Text = "SEARCH SM" };
             button4.Click += button4_Click;
-            buttonFollow = new Button { Location = new Point(875, 72), Size = new Size(75, 27), Text = "FOLLOW", BackColor = Color.WhiteSmoke };
+            buttonFollow = new Button { Location = new Point(258, 110), Size = new Size(75, 27), Text = "FOLLOW", BackColor = Color.WhiteSmoke };
             buttonFollow.Click += button5_Click;
-            button1 = new Button { Location = new Point(955, 72), Size = new Size(80, 27), Text = "RECORD", Visible = false };
+            button1 = new Button { Location = new Point(338, 110), Size = new Size(80, 27), Text = "RECORD", Visible = false };
             button1.MouseHover += button1_MouseHover;
-            button2 = new Button { Location = new Point(1040, 72), Size = new Size(60, 27), Text = "CLEAR", Visible = false };
+            button2 = new Button { Location = new Point(423, 110), Size = new Size(60, 27), Text = "CLEAR", Visible = false };
             button2.MouseHover += button2_MouseHover;
-            labelContactsCounter = new Label { Location = new Point(960, 77), AutoSize = true, Text = "0" };
+            labelContactsCounter = new Label { Location = new Point(345, 115), AutoSize = true, Text = "0" };
             labelContactsCounter.MouseHover += labelContactsCounter_MouseHover;
-            labelSpotOnFrequency = new Label { Location = new Point(990, 77), AutoSize = true };
+            labelSpotOnFrequency = new Label { Location = new Point(375, 115), AutoSize = true };
             labelSpotOnFrequency.Click += labelSpotOnFrequency_Click;
             groupBox1.Controls.AddRange(new Control[] { textBoxCalLSign, textBoxFreq, comboBoxMODE, textBoxSntReport, textBoxRcvReport, textBoxName, textBoxLOCATOR, comboBoxDCXX, dateTimeStartTime, checkBoxLockTime, textBoxComments, labelQSOCounter, textBoxContentSENT, textBoxContentRecieved, buttonLog, buttonSpot, button4, buttonFollow, button1, button2, labelContactsCounter, labelSpotOnFrequency });
             // 
             // panelStatus (clocks, S-meter, power)
             // 
             panelStatus.Dock = DockStyle.Right;
-            panelStatus.Width = 330;
+            panelStatus.Width = 270;
             labelClock = new Label { Location = new Point(5, 5), AutoSize = true, Text = "00:00", Font = new Font("Segoe UI", 20F, FontStyle.Bold) };
             labelClock.Click += labelClock_Click;
             labelUTC = new Label { Location = new Point(120, 14), AutoSize = true, Text = "UTC" };
@@ -300,14 +300,14 @@ namespace BriveDex
             // panelEntry
             // 
             panelEntry.Dock = DockStyle.Top;
-            panelEntry.Height = 115;
+            panelEntry.Height = 150;
             panelEntry.Controls.Add(groupBox1);
             panelEntry.Controls.Add(panelStatus);
             // 
             // dataGridView1 (search results)
             // 
             dataGridView1.Dock = DockStyle.Top;
-            dataGridView1.Height = 110;
+            dataGridView1.Height = 100;
             dataGridView1.ReadOnly = true;
             dataGridView1.AllowUserToAddRows = false;
             dataGridView1.SelectionMode = DataGridViewSelectionMode.FullRowSelect;
@@ -512,7 +512,7 @@ namespace BriveDex
             timerXMLCluster.Interval = 60000;
             timerXMLCluster.Enabled = true;
             timerXMLCluster.Tick += timerXMLCluster_tick;
-            timerReportToCloud.Interval = 10000;
+            timerReportToCloud.Interval = 30000;
             timerReportToCloud.Enabled = true;
             timerReportToCloud.Tick += timerReportToCloud_Tick;
             timerPTTDownMonitor.Interval = 500;

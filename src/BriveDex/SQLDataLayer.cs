@@ -154,7 +154,7 @@ namespace BriveDex
 
 
         /// <summary>
-        /// Inserts one contact and returns the ID of the newest row by TS. On any failure it
+        /// Inserts one contact and returns the ID of the row it inserted. On any failure it
         /// returns null without reporting the error. The log object is changed in place: its mode,
         /// band, Lat and Lon may be rewritten.
         /// </summary>

@@ -94,6 +94,8 @@ namespace StationMaster.Tests
 
         static int LocalCount(string call) => new SQLDataLayer().DxlogSearchAsync(call).Result.Rows.Count;
 
+        static string LocalField(string call, string field) => new SQLDataLayer().DxlogSearchAsync(call).Result.Rows[0][field].ToString();
+
         static void SelectOnly(DataGridView grid, string id)
         {
             grid.ClearSelection();
@@ -125,8 +127,8 @@ namespace StationMaster.Tests
                 Field<TextBox>(form, "textBoxFreq").Text = "14200";
                 Call(form, "button1_Click", null, EventArgs.Empty);
 
-                Assert.True(PumpUntil(() => InCloud("G4CLA") != null && LocalCount("G4CLA") == 1 && new SQLDataLayer().DxlogSearchAsync("G4CLA").Result.Rows[0]["cloud_id"].ToString() != ""));
-                Assert.Equal(InCloud("G4CLA").Id.ToString(), new SQLDataLayer().DxlogSearchAsync("G4CLA").Result.Rows[0]["cloud_id"].ToString());
+                Assert.True(PumpUntil(() => InCloud("G4CLA") != null && LocalCount("G4CLA") == 1 && LocalField("G4CLA", "cloud_id") != ""));
+                Assert.Equal(InCloud("G4CLA").Id.ToString(), LocalField("G4CLA", "cloud_id"));
                 Assert.Equal("14200", InCloud("G4CLA").Fields["Freq"]);
             }
         }
@@ -186,7 +188,7 @@ namespace StationMaster.Tests
                 await (Task)Call(form, "ImportLogFromCloudLastNDaysAsync", 10);
                 Assert.Equal(1, LocalCount("G4CLD"));
                 Assert.Equal(0, LocalCount("G4CLE"));
-                Assert.Equal(InCloud("G4CLD").Id.ToString(), new SQLDataLayer().DxlogSearchAsync("G4CLD").Result.Rows[0]["cloud_id"].ToString());
+                Assert.Equal(InCloud("G4CLD").Id.ToString(), LocalField("G4CLD", "cloud_id"));
 
                 Call(form, "pullFromCloudToolStripMenuItem_Click", null, EventArgs.Empty);
                 Assert.True(PumpUntil(() => LocalCount("G4CLE") == 1));
@@ -268,7 +270,7 @@ namespace StationMaster.Tests
             SaveSetting(SettingName.eqsl_password, Eqsl.Password);
             string id = await NewContact("G4CLF", DateTime.UtcNow);
             await StationMaster.Classes.Eqsl.UploadContactById(id);
-            Assert.Equal("Y", new SQLDataLayer().GetLogItemField(id, "EQSL_QSL_SENT"));
+            Assert.Equal("Y", LocalField("G4CLF", "EQSL_QSL_SENT"));
             lock (Eqsl.Received) Assert.Contains(Eqsl.Received, r => r["CALL"] == "G4CLF");
         }
 
@@ -283,7 +285,7 @@ namespace StationMaster.Tests
                 await StationMaster.Classes.Eqsl.UploadContactById(id);
                 Assert.Equal(new[] { "eQSL Error" }, dialogs.Captions);
             }
-            Assert.NotEqual("Y", new SQLDataLayer().GetLogItemField(id, "EQSL_QSL_SENT"));
+            Assert.NotEqual("Y", LocalField("G4CLG", "EQSL_QSL_SENT"));
         }
 
         [Fact]

@@ -25,15 +25,22 @@ namespace StationMaster.Tests
             return condition();
         }
 
+        static Form1 NewForm()
+        {
+            new SQLDataLayer().InitiateDatabase();
+            var form = new Form1();
+            _ = form.Handle;
+            return form;
+        }
+
         static string[] BandSpots(Form1 form, string band) =>
             Field<TreeView>(form, "treeView1").Nodes[band].Nodes.Cast<TreeNode>().Select(n => n.Text).ToArray();
 
         [Fact]
         public void SpotLinesGoUnderTheirBandNewestFirstAndOwnCallToWhoSpottedMe()
         {
-            using (var form = new Form1())
+            using (var form = NewForm())
             {
-                _ = form.Handle;
                 typeof(Form1).GetField("my_callsign", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(form, "M0TST");
                 Call(form, "PopulateBandPlanBands");
                 Call(form, "whoSpottedMeToolStripMenuItem_Click", null, EventArgs.Empty);
@@ -41,7 +48,7 @@ namespace StationMaster.Tests
                              + "DX de G4XYZ:      14200.0  M0TST        59 in London                   1201Z\r\n"
                              + "DX de K1ABC:       7150.0  W1AW         CW only                        1202Z\r\n";
                 var cts = new CancellationTokenSource();
-                var task = (Task)Call(form, "AsyncTelnetHandlerCluster1", "test", new StreamReader(new MemoryStream(Encoding.ASCII.GetBytes(lines))), cts.Token);
+                Call(form, "AsyncTelnetHandlerCluster1", "test", new StreamReader(new MemoryStream(Encoding.ASCII.GetBytes(lines))), cts.Token);
                 cts.Cancel();
 
                 Assert.Equal(new[] { "M0TST (14200.0)", "W1AW (14074.0)" }, BandSpots(form, "20m"));
@@ -61,10 +68,9 @@ namespace StationMaster.Tests
             SaveSetting(SettingName.ham_cluster_username, "M0TST");
             SaveSetting(SettingName.cb_cluster_host_and_port, "127.0.0.1:17391");
             SaveSetting(SettingName.cb_cluster_username, "M0TST/CB");
-            var form = new Form1();
+            var form = NewForm();
             try
             {
-                _ = form.Handle;
                 Call(form, "PopulateBandPlanBands");
                 Call(form, "DXClusterService");
                 Call(form, "DXClusterService_2");
@@ -89,9 +95,8 @@ namespace StationMaster.Tests
         public void WrongClusterHostIsLoggedAndTheFormCarriesOn()
         {
             SaveSetting(SettingName.ham_cluster_host_and_port, "127.0.0.1:1");
-            using (var form = new Form1())
+            using (var form = NewForm())
             {
-                _ = form.Handle;
                 Call(form, "DXClusterService");
                 Assert.True(PumpUntil(() => Field<RichTextBox>(form, "richTextBox1").Text.Contains("ERROR: HAM Cluster 1 connection to '127.0.0.1:1' failed")));
             }

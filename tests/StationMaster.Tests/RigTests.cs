@@ -36,10 +36,16 @@ namespace StationMaster.Tests
 
         static string Rigctl(int port, string command)
         {
-            var p = Process.Start(new ProcessStartInfo("/usr/bin/rigctl", $"-m 2 -r 127.0.0.1:{port} {command}") { RedirectStandardOutput = true, UseShellExecute = false });
+            var p = Process.Start(new ProcessStartInfo("/usr/bin/rigctl", $"-m 2 -r 127.0.0.1:{port} {command}") { RedirectStandardOutput = true, RedirectStandardError = true, UseShellExecute = false });
             string output = p.StandardOutput.ReadToEnd().Trim();
             p.WaitForExit();
             return output;
+        }
+
+        public RigTests()
+        {
+            new SQLDataLayer().InitiateDatabase();
+            Program.internetAvailable = false; // no cloud report on tuning
         }
 
         static Process StartFLrig()

@@ -282,7 +282,7 @@ namespace StationMaster.Classes
 				var requestStream = request.GetRequestStream();
 				requestStream.Write(requestBytes, 0, requestBytes.Length);
 				requestStream.Close();
-				var response = (HttpWebResponse)request.GetResponse();
+				using var response = (HttpWebResponse)request.GetResponse();
 				if (response.StatusCode == HttpStatusCode.OK)
 				{
 

@@ -113,6 +113,7 @@ namespace StationMaster.Tests
             finally
             {
                 flrig.Kill();
+                flrig.WaitForExit();
             }
         }
 

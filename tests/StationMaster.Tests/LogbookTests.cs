@@ -222,6 +222,9 @@ namespace StationMaster.Tests
                 var grid = Field<DataGridView>(form, "dataGridView2");
                 // As a click does: the row becomes the current one and the only one selected.
                 grid.CurrentCell = grid.Rows.Cast<DataGridViewRow>().First(r => r.Cells["ID"].Value.ToString() == id).Cells["Call"];
+                // Mono's WinForms context can post the delete's continuation to a message loop this
+                // test thread does not pump; without a context it runs on the pool.
+                SynchronizationContext.SetSynchronizationContext(null);
                 var task = (Task)Call(form, "DeleteSelectedGeneralLogRowsAsync", grid);
 
                 Assert.True(PumpUntil(() => task.IsCompleted));

@@ -364,6 +364,11 @@ namespace BriveDex
             buttonCOMPUTERVOICE = new Button { Text = "Computer Voice", AutoSize = true };
             buttonCOMPUTERVOICE.Click += button33_Click;
             flowLayoutPanelTABS.Controls.AddRange(new Control[] { buttonTABEARTH, buttonLIGHTNING, buttonPSK, buttonTABFB, buttonTABWHATSAPP, buttonTABDISCORD, buttonTABTELEGRAM, buttonCOMPUTERVOICE });
+            // The tab buttons that no handler serves select the page of their own text.
+            foreach (Button tabButton in new[] { buttonLIGHTNING, buttonPSK, buttonTABFB, buttonTABWHATSAPP, buttonTABDISCORD, buttonTABTELEGRAM })
+            {
+                tabButton.Click += (sender, e) => SlectTabByTabText(((Button)sender).Text);
+            }
             // 
             // tabControl
             // 

@@ -6,6 +6,7 @@ using BriveDex;
 using StandIn;
 using StationMaster.Interfaces;
 using static BriveDex.RegistrySettings;
+using static StationMaster.Tests.TestHelpers;
 
 namespace StationMaster.Tests
 {
@@ -13,23 +14,6 @@ namespace StationMaster.Tests
     {
         const string Key = "standin-cloud-key-0001"; // the stand-in's account for M1ABC
         const string Url = "http://127.0.0.1:18585";
-
-        static object Call(object o, string method, params object[] args) =>
-            o.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(o, args);
-
-        static T Field<T>(object o, string name) =>
-            (T)o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(o);
-
-        static bool PumpUntil(Func<bool> condition, int seconds = 8)
-        {
-            var end = DateTime.Now.AddSeconds(seconds);
-            while (!condition() && DateTime.Now < end)
-            {
-                Application.DoEvents();
-                Thread.Sleep(50);
-            }
-            return condition();
-        }
 
         /// <summary>
         /// Answers the program's modal dialogs from a background timer, again on every tick until they

@@ -3,28 +3,12 @@ using System.Text;
 using BriveDex;
 using StandIn;
 using static BriveDex.RegistrySettings;
+using static StationMaster.Tests.TestHelpers;
 
 namespace StationMaster.Tests
 {
     public class ClusterTests
     {
-        static object Call(object o, string method, params object[] args) =>
-            o.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(o, args);
-
-        static T Field<T>(object o, string name) =>
-            (T)o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(o);
-
-        static bool PumpUntil(Func<bool> condition, int seconds = 8)
-        {
-            var end = DateTime.Now.AddSeconds(seconds);
-            while (!condition() && DateTime.Now < end)
-            {
-                Application.DoEvents();
-                Thread.Sleep(50);
-            }
-            return condition();
-        }
-
         static Form1 NewForm()
         {
             new SQLDataLayer().InitiateDatabase();

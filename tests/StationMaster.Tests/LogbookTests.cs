@@ -2,28 +2,12 @@ using System.Data;
 using System.Reflection;
 using BriveDex;
 using static BriveDex.RegistrySettings;
+using static StationMaster.Tests.TestHelpers;
 
 namespace StationMaster.Tests
 {
     public class LogbookTests
     {
-        static object Call(object o, string method, params object[] args) =>
-            o.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).Invoke(o, args);
-
-        static T Field<T>(object o, string name) =>
-            (T)o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(o);
-
-        static bool PumpUntil(Func<bool> condition, int seconds = 8)
-        {
-            var end = DateTime.Now.AddSeconds(seconds);
-            while (!condition() && DateTime.Now < end)
-            {
-                Application.DoEvents();
-                Thread.Sleep(50);
-            }
-            return condition();
-        }
-
         public LogbookTests()
         {
             // No cloud, QRZ or eQSL uploads: the contact stays local.

@@ -1,14 +1,12 @@
 using System.Reflection;
 using BriveDex;
 using static BriveDex.RegistrySettings;
+using static StationMaster.Tests.TestHelpers;
 
 namespace StationMaster.Tests
 {
     public class MainWindowTests
     {
-        static T Field<T>(Form1 f, string name) =>
-            (T)typeof(Form1).GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(f);
-
         [Fact]
         public void OpenedWindowShowsTheLoggedContactAndTheNextSerial()
         {

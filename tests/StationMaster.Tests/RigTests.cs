@@ -6,6 +6,7 @@ using BriveDex;
 using StationMaster.Classes;
 using StationMaster.Interfaces;
 using static BriveDex.RegistrySettings;
+using static StationMaster.Tests.TestHelpers;
 
 namespace StationMaster.Tests
 {
@@ -13,26 +14,6 @@ namespace StationMaster.Tests
     {
         // Built by `dotnet build stubs/FLrig/FLrig.csproj`; the test output sits in tests/StationMaster.Tests/bin/Debug/net48.
         static readonly string FLrigExe = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../../stubs/FLrig/bin/Debug/net10.0/FLrig"));
-
-        static object Call(object o, string method, params object[] args) =>
-            o.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(o, args);
-
-        static T Field<T>(Form1 f, string name) =>
-            (T)typeof(Form1).GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(f);
-
-        /// <summary>
-        /// Runs the message loop until the condition holds or the seconds run out.
-        /// </summary>
-        static bool PumpUntil(Func<bool> condition, int seconds = 8)
-        {
-            var end = DateTime.Now.AddSeconds(seconds);
-            while (!condition() && DateTime.Now < end)
-            {
-                Application.DoEvents();
-                Thread.Sleep(50);
-            }
-            return condition();
-        }
 
         static string Rigctl(int port, string command)
         {

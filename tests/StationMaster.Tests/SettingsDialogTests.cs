@@ -1,14 +1,12 @@
 using System.Reflection;
 using BriveDex;
 using static BriveDex.RegistrySettings;
+using static StationMaster.Tests.TestHelpers;
 
 namespace StationMaster.Tests
 {
     public class SettingsDialogTests
     {
-        static T Field<T>(Settings s, string name) =>
-            (T)typeof(Settings).GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(s);
-
         [Fact]
         public void SavedValuesShowWhenTheDialogOpensAgain()
         {

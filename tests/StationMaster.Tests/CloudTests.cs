@@ -52,6 +52,7 @@ namespace StationMaster.Tests
         {
             // As under Application.Run: the forms' awaits come back to this thread, run by PumpUntil.
             SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
+            BecomeUiThread();
             StandInServer.Start(18585, 17585);
             lock (Cloud.Qsos) Cloud.Qsos.Clear();
             SaveSetting(SettingName.user_callsign, "M1ABC");
@@ -67,6 +68,7 @@ namespace StationMaster.Tests
         {
             StandInServer.Stop();
             SaveSetting(SettingName.cloud_api_key, "");
+            SaveSetting(SettingName.eqsl_username, ""); // no eQSL upload of contacts logged later
             Program.internetAvailable = true;
         }
 

@@ -14,6 +14,10 @@ namespace StationMaster.Tests
             new SQLDataLayer().InitiateDatabase();
             var form = new Form1();
             _ = form.Handle;
+            // Mono's Invoke runs on the calling thread unless the control itself has a handle, and the
+            // cluster readers invoke on these two: with handles their spots come to this thread in turn.
+            _ = Field<RichTextBox>(form, "richTextBox1").Handle;
+            _ = Field<RichTextBox>(form, "richTextBox3").Handle;
             return form;
         }
 

@@ -25,6 +25,7 @@ namespace StationMaster.Tests
 
         public RigTests()
         {
+            BecomeUiThread(); // the rigs poll with WinForms timers
             new SQLDataLayer().InitiateDatabase();
             Program.internetAvailable = false; // no cloud report on tuning
         }

@@ -15,6 +15,19 @@ namespace StationMaster.Tests
         public static T Field<T>(object o, string name) =>
             (T)o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(o);
 
+        /// <summary>
+        /// Makes this thread the UI thread under Mono, where xunit runs the tests on varying threads: gives it
+        /// a message queue, without which Mono never starts a WinForms timer, and makes the
+        /// WindowsFormsSynchronizationContext post here (Mono posts through one control made on the first
+        /// thread that made any).
+        /// </summary>
+        public static void BecomeUiThread()
+        {
+            var control = new Control();
+            control.CreateControl();
+            typeof(WindowsFormsSynchronizationContext).GetField("invoke_control", BindingFlags.Static | BindingFlags.NonPublic)?.SetValue(null, control);
+        }
+
         /// <summary>Runs the message loop until the condition holds or the seconds run out.</summary>
         public static bool PumpUntil(Func<bool> condition, int seconds = 8)
         {

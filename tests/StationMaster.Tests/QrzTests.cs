@@ -1,5 +1,3 @@
-using System.Net;
-using System.Net.Sockets;
 using System.Reflection;
 using BriveDex;
 using StandIn;
@@ -12,7 +10,8 @@ namespace StationMaster.Tests
     {
         public QrzTests()
         {
-            StandInServer.Start(FreePort(), FreePort());
+            // Fixed ports below the ephemeral range: a port found free and let go can be taken before Start binds it.
+            StandInServer.Start(18485, 17485);
             SaveSetting(SettingName.qrz_xml_url, StandInServer.BaseUrl + "/qrz/xml");
             SaveSetting(SettingName.qrz_logbook_url, StandInServer.BaseUrl + "/qrz/logbook");
             SaveSetting(SettingName.qrz_username, Qrz.User);
@@ -21,15 +20,6 @@ namespace StationMaster.Tests
         }
 
         public void Dispose() => StandInServer.Stop();
-
-        static int FreePort()
-        {
-            var l = new TcpListener(IPAddress.Loopback, 0);
-            l.Start();
-            int port = ((IPEndPoint)l.LocalEndpoint).Port;
-            l.Stop();
-            return port;
-        }
 
         [Fact]
         public async Task LookupFillsTheOperatorsDetails()

@@ -200,17 +200,9 @@ namespace StationMaster.Tests
         [Fact]
         public void RigReportReachesTheCloudAndFollowingTunesTheRig()
         {
-            var l = new TcpListener(IPAddress.Loopback, 0);
-            l.Start();
-            int port = ((IPEndPoint)l.LocalEndpoint).Port;
-            l.Stop();
-            var rigctld = Process.Start(new ProcessStartInfo("/usr/bin/rigctld", $"-m 1 -T 127.0.0.1 -t {port}") { UseShellExecute = false });
+            var rigctld = StartHamlibDummyRig(out int port);
             try
             {
-                SaveSetting(SettingName.rig_name, "HamLib");
-                SaveSetting(SettingName.hamlib_rigctl_path, "/usr/bin/rigctl");
-                SaveSetting(SettingName.hamlib_server_ip, "127.0.0.1");
-                SaveSetting(SettingName.hamlib_server_port, port.ToString());
                 using (var form = new Form1())
                 using (new Dialogs())
                 {

@@ -303,7 +303,7 @@ namespace BriveDex
                             if (bool.Parse((RegistrySettings.GetSetting(RegistrySettings.SettingName.qrz_callsign_lookup_enabled) ?? "False").ToString()))
                             {
                                 textBoxCalLSign.Text = latest["Call"].ToString();
-                                GOClicked(false, false);
+                                await GOClicked(false, false);
                                 addPolyLineToWorkedMAP(MYQRZData, QRZData_B);
                             }
                             else
@@ -599,6 +599,12 @@ namespace BriveDex
 
         private void textBoxCalLSign_KeyUp(object sender, KeyEventArgs e)
         {
+            if (e.KeyCode == Keys.Enter)
+            {
+                _ = GOClicked(true, false);
+                ReloadSearchLogsLists();
+                StationWorked(textBoxCalLSign.Text);
+            }
             if (e.KeyCode == Keys.Tab || e.KeyCode == Keys.Enter) { return; }
             if (textBoxCalLSign.Text.Length < 3)
             {

@@ -1,5 +1,6 @@
 using StationMaster.Interfaces;
 using System;
+using System.Threading.Tasks;
 using System.Windows.Forms;
 
 namespace BriveDex
@@ -15,7 +16,7 @@ namespace BriveDex
         /// selectTab switches to the tab chosen for GO in the settings; openQrzPage also opens the
         /// station's QRZ page.
         /// </summary>
-        private async void GOClicked(bool selectTab, bool openQrzPage)
+        private async Task GOClicked(bool selectTab, bool openQrzPage)
         {
             textBoxCalLSign.Text = textBoxCalLSign.Text.Replace(" ", "").Trim().ToUpper();
             string callsign = textBoxCalLSign.Text;

@@ -243,7 +243,7 @@ namespace BriveDex
             tabs.FlowDirection = FlowDirection.LeftToRight;
             radioButtonNONE = Radio(tabs, "None", "-1", null);
             radioButtonQRZ = Radio(tabs, "QRZ", "0", null);
-            radioButtonMAP = Radio(tabs, "Map", "1", null);
+            radioButtonMAP = Radio(tabs, "Map", "3", null);
             radioButtonLOG = Radio(tabs, "Log", "2", null);
             textBoxDefaultSrd = Box(display, "Web SDR", linkLabel1 = Link("Reset", linkLabel1_LinkClicked_1), linkLabel14 = Link("websdr.org", linkLabel14_LinkClicked_2));
             Row(display, null, checkBoxStartSrdAuto = Check(null, "Start SDR"), checkBoxAutoChangeSdrFreq = Check(null, "Follow frequency"),

@@ -16,7 +16,15 @@ namespace BriveDex
         public Settings()
         {
             InitializeComponent();
+            Load += Settings_Load;
+        }
 
+        /// <summary>
+        /// Fills the controls from the stored settings each time the dialog opens, so that Save writes
+        /// back what is stored now.
+        /// </summary>
+        private void Settings_Load(object sender, EventArgs e)
+        {
             textBoxCallsign.Text = Setting(SettingName.user_callsign, "");
             textBoxOperatorName.Text = Setting(SettingName.user_name, "");
             textBoxOperatorCountry.Text = Setting(SettingName.user_country, "");
@@ -85,13 +93,15 @@ namespace BriveDex
             foreach (RadioButton button in new[] { radioButtonNONE, radioButtonQRZ, radioButtonMAP, radioButtonLOG })
                 button.Checked = button.Tag.ToString() == tab;
 
-            // The active log book is listed even before its file exists, so Save always has a selection.
+            // The stored log book is listed even before its file exists, so Save always has a selection.
+            string log = Path.GetFileNameWithoutExtension(Setting(SettingName.log_file_name, "dx_log.db"));
+            comboBox1.Items.Clear();
             if (Directory.Exists(logFolder))
                 foreach (FileInfo file in new DirectoryInfo(logFolder).GetFiles("*.db"))
                     comboBox1.Items.Add(new ComboboxItem() { Text = Path.GetFileNameWithoutExtension(file.Name), Value = file });
-            if (comboBox1.FindStringExact(active_log_file_name) < 0)
-                comboBox1.Items.Add(new ComboboxItem() { Text = active_log_file_name, Value = new FileInfo(logFolder + active_log_file_name + ".db") });
-            comboBox1.SelectedIndex = comboBox1.FindStringExact(active_log_file_name);
+            if (comboBox1.FindStringExact(log) < 0)
+                comboBox1.Items.Add(new ComboboxItem() { Text = log, Value = new FileInfo(logFolder + log + ".db") });
+            comboBox1.SelectedIndex = comboBox1.FindStringExact(log);
 
             ListSoundDevices(comboBoxSOUNDSource, false, Setting(SettingName.sound_source, ""));
             ListSoundDevices(comboBoxAudioSPECTRUMSource, false, Setting(SettingName.spectrum_sound_source, ""));
@@ -107,6 +117,7 @@ namespace BriveDex
         /// </summary>
         private static void ListSoundDevices(ComboBox box, bool output, string selected)
         {
+            box.Items.Clear();
             try
             {
                 int count = output ? WaveInterop.waveOutGetNumDevs() : WaveInEvent.DeviceCount;
@@ -231,7 +242,7 @@ namespace BriveDex
             textBoxCloudApiKey.MouseLeave += textBoxCloudApiKey_MouseLeave;
             checkBoxCLOUD_AUTO_SYNC = Check(online, "Cloud auto sync");
 
-            var display = Page("Display / SDR / Sound");
+            var display = Page("Visual Effects");
             checkBoxDarkMode = Check(display, "Dark mode");
             Row(display, null, checkBoxSHOWCLOCK1 = Check(null, "Show clock 1"), checkBoxSHOWCLOCK2 = Check(null, "Show clock 2"));
             Row(display, null, checkBoxMyLogHistory = Check(null, "My log history"), checkBoxSuperCheckPartial = Check(null, "Super check partial"));

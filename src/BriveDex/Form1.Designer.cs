@@ -363,9 +363,12 @@ namespace BriveDex
             buttonTABTELEGRAM = new Button { Text = "Telegram", AutoSize = true };
             buttonCOMPUTERVOICE = new Button { Text = "Computer Voice", AutoSize = true };
             buttonCOMPUTERVOICE.Click += button33_Click;
+            // One button for each page that has none: in dark mode the tab strip is hidden and these are the way to the pages.
+            var pageButtons = new[] { "QRZ", "Cloud", "General Logging", "Map", "DX Cluster", "Web SDR", "SSTV" }.Select(page => new Button { Text = page, AutoSize = true }).ToArray();
+            flowLayoutPanelTABS.Controls.AddRange(pageButtons);
             flowLayoutPanelTABS.Controls.AddRange(new Control[] { buttonTABEARTH, buttonLIGHTNING, buttonPSK, buttonTABFB, buttonTABWHATSAPP, buttonTABDISCORD, buttonTABTELEGRAM, buttonCOMPUTERVOICE });
             // The tab buttons that no handler serves select the page of their own text.
-            foreach (Button tabButton in new[] { buttonLIGHTNING, buttonPSK, buttonTABFB, buttonTABWHATSAPP, buttonTABDISCORD, buttonTABTELEGRAM })
+            foreach (Button tabButton in pageButtons.Concat(new[] { buttonLIGHTNING, buttonPSK, buttonTABFB, buttonTABWHATSAPP, buttonTABDISCORD, buttonTABTELEGRAM }))
             {
                 tabButton.Click += (sender, e) => SlectTabByTabText(((Button)sender).Text);
             }

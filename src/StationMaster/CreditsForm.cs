@@ -26,6 +26,7 @@ namespace StationMaster
             _timer.Interval = 30; // Set the interval to 30 milliseconds
             _timer.Tick += new EventHandler(Timer_Tick); // Add the Tick event handler
             _timer.Start(); // Start the timer
+            FormClosed += (sender, e) => _timer.Stop(); // Closed before the scroll ends: no tick reaches the disposed form
         }
 
         private void Timer_Tick(object sender, EventArgs e)

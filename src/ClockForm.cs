@@ -65,6 +65,7 @@ public class ClockForm : Form
         timer.Interval = 1000; // Update every second
         timer.Tick += Timer_Tick;
         timer.Start();
+        FormClosed += (sender, e) => timer.Dispose(); // a closed clock stops ticking
     }
 
     private void ConfigureLabel(Label label, int x, int y, string text)

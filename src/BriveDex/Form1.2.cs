@@ -173,9 +173,16 @@ namespace BriveDex
                 var downloadUri = new Uri("https://files.example/libmp3lame.32.dll");
                 var localPath = directory + "/libmp3lame.32.dll";
 
-                using (var client = new WebClient())
+                try
                 {
-                    client.DownloadFile(downloadUri, localPath);
+                    using (var client = new WebClient())
+                    {
+                        client.DownloadFile(downloadUri, localPath);
+                    }
+                }
+                catch (Exception ex)
+                {
+                    Log("Unable to download libmp3lame.32.dll: " + ex.Message);
                 }
             }
 
@@ -485,7 +492,7 @@ namespace BriveDex
                 string url = "https://api.example/version";
                 using (HttpClient client = new HttpClient())
                 {
-                    string response = await client.GetAsync(url).Result.Content.ReadAsStringAsync();
+                    string response = await (await client.GetAsync(url)).Content.ReadAsStringAsync();
                     Version latestVersion;
                     Version thisVersion;
                     if (Version.TryParse(response.Trim(), out latestVersion) &&
@@ -494,7 +501,7 @@ namespace BriveDex
                         return;
                     }
 
-                    if (!string.IsNullOrEmpty(response) && response != Application.ProductVersion.Split('+')[0])
+                    if (!string.IsNullOrEmpty(response) && response.Trim() != Application.ProductVersion.Split('+')[0])
                     {
                         this.notifyIcon1.BalloonTipClicked += (sender, e) => { checkForUpdatesToolStripMenuItem1.PerformClick(); };
                         this.notifyIcon1.ShowBalloonTip(10000, "Update Station Master", "An update is available, disable your anti-virus to avoid the warnings.", ToolTipIcon.Info);

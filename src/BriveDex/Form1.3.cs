@@ -312,6 +312,13 @@ namespace BriveDex
 
                 }
             }
+            else
+            {
+                // Offline the recordings cannot go with this contact, so they are dropped rather
+                // than uploaded with a later one.
+                wavList.Clear();
+                button2.Hide();
+            }
 
             if (wasRecording)
             {
@@ -878,11 +885,10 @@ namespace BriveDex
                 {
                     if (double.TryParse(freq, out double f))
                     {
-                        var user_freq = f;
+                        var user_freq = f < 1000 ? f * 1000 : f;
 
                         // The SDR page is given kHz. A value under 1000 is taken as MHz and
-                        // scaled, but the sideband choice below tests the unscaled value in
-                        // user_freq.
+                        // scaled, for the page and for the sideband choice below.
                         if(f < 1000)
                         {
                             f = f * 1000;
@@ -898,8 +904,7 @@ namespace BriveDex
 
                         // The ranges are tested in order and each bound is strict. A value of
                         // exactly 4000, 7500 or 15000 picks no sideband in its own branch and may
-                        // fall through to the last branch. A value in MHz, such as 14.2, matches
-                        // none of them.
+                        // fall through to the last branch.
                         if (user_freq > 3000 && user_freq < 4000)
                         {
                         // LSB
@@ -963,9 +968,9 @@ namespace BriveDex
 
         private void Browser4_NavigationCompleted(object sender, CoreWebView2NavigationCompletedEventArgs e)
         {
-            // The toggle is called again once the page has loaded, so it starts playing. This
-            // flips sdr_playing, which means the click that started the load must have left it in
-            // the expected state.
+            // The toggle is called again once the page has loaded, so it starts playing: the
+            // click that started the load already set sdr_playing, so it is cleared first.
+            sdr_playing = false;
             button3_Click_1(null,null);
             Browser4.ExecuteScriptAsync("setView(0);");
             button3.BackColor = Color.Green;
@@ -1031,7 +1036,7 @@ namespace BriveDex
                 using (HttpClient client = new HttpClient())
                 {
                     // Make a GET request to the specified URL
-                    HttpResponseMessage response = client.GetAsync(url).Result;
+                    HttpResponseMessage response = await client.GetAsync(url);
 
                     // Read the response content
                     string responseBody = await response.Content.ReadAsStringAsync();
@@ -1042,11 +1047,9 @@ namespace BriveDex
                         return;
                     }
 
-                    // Versions are compared by removing the dots and comparing the numbers. For
-                    // example 1.2.10 becomes 1210, against 1.3.0 as 130, so a version with
-                    // differing part lengths can be misjudged. A newer local build is reported as
-                    // a preview.
-                    if (int.TryParse(responseBody.Replace(".", ""), out int stable) && int.TryParse(Application.ProductVersion.Split('+')[0].Replace(".", ""), out int current))
+                    // Versions are compared part by part, so 1.2.10 is older than 1.3.0. A newer
+                    // local build is reported as a preview.
+                    if (Version.TryParse(responseBody.Trim(), out Version stable) && Version.TryParse(Application.ProductVersion.Split('+')[0], out Version current))
                     {
                         if (current > stable)
                         {
@@ -1057,7 +1060,7 @@ namespace BriveDex
 
                     // Anything that is not an exact match of the version before "+" goes on to
                     // download the update.
-                    if (responseBody == Application.ProductVersion.Split('+')[0])
+                    if (responseBody.Trim() == Application.ProductVersion.Split('+')[0])
                     {
                         MessageBox.Show("You are using the latest stable version!", Application.ProductName);
                         return;

@@ -380,7 +380,7 @@ namespace BriveDex
                 {
                     string adif = new SQLDataLayer().GetAdiItemFromLog(r.Cells["ID"].Value.ToString());
                     Log($"Uploading log entry {r.Cells["ID"].Value} to Qrz");
-                    StationMaster.QrzAPI.AddAdifToQRZAsync(adif);
+                    await StationMaster.QrzAPI.AddAdifToQRZAsync(adif);
                     await Task.Delay(100);
                     Log($"Upload complete for {r.Cells["ID"].Value}");
                 }
@@ -630,7 +630,7 @@ namespace BriveDex
             // Don't save big notes, only short ones
             if (richTextBoxNotePad.Lines.Count() < 500)
             {
-                File.WriteAllLinesAsync(NotePadFile, richTextBoxNotePad.Lines);
+                File.WriteAllLines(NotePadFile, richTextBoxNotePad.Lines);
             }
         }
 

@@ -232,7 +232,7 @@ namespace BriveDex
             fileContent = fileContent.Replace("<SUBMODE", "<submode");
             fileContent = fileContent.Replace("<FREQ", "<freq");
             fileContent = fileContent.Replace("<TIME_ON", "<time_on");
-            fileContent = fileContent.Replace("<TOME_OFF", "<time_off");
+            fileContent = fileContent.Replace("<TIME_OFF", "<time_off");
             fileContent = fileContent.Replace("<QSO_DATE", "<qso_date");
             fileContent = fileContent.Replace("<DATE", "<date");
             fileContent = fileContent.Replace("<RST_SENT", "<rst_sent");
@@ -240,9 +240,9 @@ namespace BriveDex
             fileContent = fileContent.Replace("<TX_POWER", "<tx_power");
             fileContent = fileContent.Replace("<TX_POWER", "<tx_power");
             fileContent = fileContent.Replace("<TX_PWR", "<tx_pwr");
-            fileContent = fileContent.Replace("<STX", "<stx");
+            fileContent = fileContent.Replace("<STX:", "<stx:");
             fileContent = fileContent.Replace("<STX_STRING", "<stx_string");
-            fileContent = fileContent.Replace("<SRX", "<srx");
+            fileContent = fileContent.Replace("<SRX:", "<srx:");
             fileContent = fileContent.Replace("<SRX_STRING", "<srx_string");
             fileContent = fileContent.Replace("<DXCC", "<dxcc");
             fileContent = fileContent.Replace("<COUNTRY", "<COUNTRY");
@@ -435,9 +435,8 @@ namespace BriveDex
                     {
                         pttDown = false;
 
-                        // The unmute is paired with the mute above and also needs a matching voice
-                        // mode. If the mode changed while transmitting, the audio stays muted.
-                        if (!webSdrManuallyMuted && haveMuted && modeTestMatch)
+                        // The unmute is paired with the mute above, whatever the mode is by now.
+                        if (!webSdrManuallyMuted && haveMuted)
                         {
                             try
                             {
@@ -747,6 +746,8 @@ namespace BriveDex
         /// </summary>
         private void Browser4_NavigationCompleted1(object sender, CoreWebView2NavigationCompletedEventArgs e)
         {
+            // Only the page the link opened is cleaned up.
+            Browser4.NavigationCompleted -= Browser4_NavigationCompleted1;
             // (remove unwanted ads etc)
             // Clean up element
 

@@ -65,7 +65,7 @@ namespace BriveDex
             Application.Restart();
         }
 
-        private void pullFromCloudToolStripMenuItem_Click(object sender, EventArgs e)
+        private async void pullFromCloudToolStripMenuItem_Click(object sender, EventArgs e)
         {
             var cloud_api_key = (RegistrySettings.GetSetting(RegistrySettings.SettingName.cloud_api_key) ?? "").ToString();
             if (cloud_api_key == "")
@@ -84,18 +84,25 @@ namespace BriveDex
 
             var localFilename = $"{userAppDataPath}/my-log-{DateTime.Now.Ticks}.adif";
 
-            using (var webClient = new WebClient())
+            try
             {
-                webClient.DownloadFile(url, localFilename);
-                Log("Importing Log");
-                Task.Run(() =>
+                using (var webClient = new WebClient())
                 {
-                    // Read the file content
-                    string fileContent = File.ReadAllText(localFilename);
+                    await webClient.DownloadFileTaskAsync(url, localFilename);
+                    Log("Importing Log");
+                    await Task.Run(() =>
+                    {
+                        // Read the file content
+                        string fileContent = File.ReadAllText(localFilename);
 
-                    // Call the importAdifLog function with the file content
-                    importAdifLog(fileContent);
-                });
+                        // Call the importAdifLog function with the file content
+                        importAdifLog(fileContent);
+                    });
+                }
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show("Error downloading the log: " + ex.Message, "Download Error");
             }
         }
 

@@ -62,12 +62,13 @@ namespace BriveDex
                 line = null;
                 try
                 {
-                    // A read failure is swallowed and leaves line null, so it is handled like an
-                    // empty read: wait 100 ms and test cancellation again.
+                    // A read failure, such as a reset connection, is logged and ends the reading.
                     line = await i.ReadLineAsync();
                 }
-                catch (Exception)
+                catch (Exception ex)
                 {
+                    Log("ERROR: HAM Cluster 2 read failed: " + ex.Message);
+                    break;
                 };
 
                 if (line != null)
@@ -213,8 +214,11 @@ namespace BriveDex
                 {
                     line = await i.ReadLineAsync();
                 }
-                catch (Exception)
-                { };
+                catch (Exception ex)
+                {
+                    Log("ERROR: HAM Cluster 1 read failed: " + ex.Message);
+                    break;
+                };
 
 
                 if (line != null)

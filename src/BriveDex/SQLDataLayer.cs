@@ -154,8 +154,8 @@ namespace BriveDex
 
 
         /// <summary>
-        /// Inserts one contact and returns the ID of the row it inserted. On any failure it
-        /// returns null without reporting the error. The log object is changed in place: its mode,
+        /// Inserts one contact and returns the ID of the row it inserted. On a failure of the
+        /// insert it returns null, with the error in the debug log. The log object is changed in place: its mode,
         /// band, Lat and Lon may be rewritten.
         /// </summary>
         public async Task<string> DxlogNewContact(Contact log, bool broadcast = true)
@@ -271,8 +271,8 @@ namespace BriveDex
                     }
                 }
             }
-            catch (System.InvalidOperationException) { }
-            catch (Exception) { }
+            catch (System.InvalidOperationException e) { SMDebug.Log("Error adding a contact: " + e.Message); }
+            catch (Exception e) { SMDebug.Log("Error adding a contact: " + e.Message); }
 
             return null;
         }
@@ -542,7 +542,7 @@ namespace BriveDex
             {
                 // FreqMHz is multiplied by 1000 to give the kHz that GetBandFromFreq expects, so
                 // 14.074 becomes 14074 and maps to 20m.
-                record.Band = GetBandFromFreq(double.Parse(record.FreqMHz)*1000);
+                record.Band = GetBandFromFreq(double.Parse(record.FreqMHz, CultureInfo.InvariantCulture)*1000);
             }
             using (var dt = new DataTable())
             {
@@ -621,7 +621,7 @@ namespace BriveDex
                             Band = _data["Band"].ToString(),
                             Call = _data["Call"].ToString(),
                             Mode = _data["Mode"].ToString().Length>0 ? _data["Mode"].ToString() : "SSB",
-                            FreqMHz = (double.Parse(_data["Freq"].ToString()) / 1000d).ToString(),
+                            FreqMHz = (double.Parse(_data["Freq"].ToString()) / 1000d).ToString(CultureInfo.InvariantCulture),
                             TxPower = _data["Power"].ToString(),
                             GridSquare = _data["GridSquare"].ToString(),
                             MyGridSquare = (string)(RegistrySettings.GetSetting(RegistrySettings.SettingName.user_gridsquare) ?? ""),
@@ -786,9 +786,8 @@ namespace BriveDex
 
 
         /// <summary>
-        /// Despite the name this method runs synchronously, and DxlogNewContact is started without
-        /// being awaited, so "IMPORTED" is returned before the insert has finished and whether or
-        /// not it succeeds.
+        /// Despite the name this method runs synchronously: it waits for DxlogNewContact, so
+        /// "IMPORTED" is returned only once the contact is stored.
         /// </summary>
         internal string addRecordIfNewAsync(Classes.StationMasterAdiContactRecord record, bool broadcast = true)
         {
@@ -865,7 +864,10 @@ namespace BriveDex
             {
                 log.freq = (freq * 1000d).ToString("F3", CultureInfo.InvariantCulture);
                 log.FixSubMode();
-                DxlogNewContact(log, broadcast);
+                if (DxlogNewContact(log, broadcast).Result == null)
+                {
+                    return "FAILED, could not store " + log.call + " " + log.freq;
+                }
 
 
                 return "IMPORTED " + log.call + " " + log.freq;

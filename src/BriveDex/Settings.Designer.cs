@@ -113,7 +113,7 @@ namespace BriveDex
                    RegistrySettings.SaveSetting(RegistrySettings.SettingName.hamlib_server_port, textBoxHAMLIB_SERVER_PORT.Text.Trim());
                 }
 
-                if (textBoxHAMLIBPOLLInterval.Text.Length == 0 || !Int32.TryParse(textBoxHAMLIBPOLLInterval.Text, out int pollinterval))
+                if (textBoxHAMLIBPOLLInterval.Text.Length == 0 || !Int32.TryParse(textBoxHAMLIBPOLLInterval.Text, out int pollinterval) || pollinterval < 500 || pollinterval > 5000)
                 {
                     MessageBox.Show("Please enter a valid Poll Interval between 500 and 5000");
                     return;
@@ -592,9 +592,10 @@ namespace BriveDex
 
         private void button3_Click(object sender, EventArgs e)
         {
+            // Save restarts the program once everything is saved; after a failed check the restart
+            // waits for the next save.
+            RestartRequired = true;
             button2_Click(null, null);
-
-            System.Windows.Forms.Application.Restart();
         }
 
         private void groupBox13_Enter(object sender, EventArgs e)

@@ -144,13 +144,19 @@ namespace BriveDex
                         case ParseState.Data:
                             {
                                 // A length that is not a number throws here, and the catch turns
-                                // it into a failed parse with the exception text as the error.
-                                var targetLength = int.Parse(new string(fieldLen.ToArray()));
+                                // it into a failed parse with the exception text as the error. A
+                                // data type after the length, as in "<QSO_DATE:8:D>", is skipped.
+                                var targetLength = int.Parse(new string(fieldLen.ToArray()).Split(':')[0]);
                                 // The character is added before the check, so the value is stored
-                                // as soon as it is full, even at the very end of the record.
+                                // as soon as it is full, even at the very end of the record. An
+                                // empty value takes no character: this one is read again as what follows.
                                 if (fieldValue.Count < targetLength)
                                 {
                                     fieldValue.Add(record[i]);
+                                }
+                                else
+                                {
+                                    i--;
                                 }
                                 if (fieldValue.Count == targetLength)
                                 {

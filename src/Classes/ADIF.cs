@@ -12,12 +12,12 @@ namespace Classes
 
         public override string ToString()
         {
-            return Long.ToString("#.###") + (Long >= 0 ? "N" : "S") + " " + Lat.ToString("#.###") + (Lat >= 0 ? "E" : "W");
+            return Lat.ToString("#.###") + (Lat >= 0 ? "N" : "S") + " " + Long.ToString("#.###") + (Long >= 0 ? "E" : "W");
         }
 
         /// <summary>
-        /// Returns 0 only when both coordinates match exactly. Anything else, including a
-        /// non-LatLng, gives -1.
+        /// Orders by latitude, then by longitude; 0 only when both coordinates match exactly. A
+        /// non-LatLng gives -1.
         /// </summary>
         public int CompareTo(object to)
         {
@@ -28,7 +28,7 @@ namespace Classes
                     return 0;
                 }
 
-                return -1;
+                return Lat != other.Lat ? Lat.CompareTo(other.Lat) : Long.CompareTo(other.Long);
             }
 
             return -1;
@@ -58,16 +58,7 @@ namespace Classes
                     {
                         try
                         {
-                            // LAT/LON values starting with S or W are dropped, not converted, so
-                            // the record ends up without that coordinate.
-                            if (kvp.Key.ToUpper() == "LAT" || kvp.Key.ToUpper() == "LON") // Skip values that carry an S or W sign (ADIF2)
-                            {
-                                if (kvp.Value.StartsWith("S") || kvp.Value.StartsWith("W"))
-                                {
-                                    continue;
-                                }
-                            }
-
+                            // LAT/LON values are kept as they come, whichever hemisphere.
                             adifContactRecord.Fields.Add(kvp.Key.ToUpper(), kvp.Value);
                         }
                         catch (Exception ex)

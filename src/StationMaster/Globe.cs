@@ -191,7 +191,10 @@ namespace StationMaster
                 g.DrawImage(iconWithAspectRatio, 0, 0);
 
                 // Draw the name below the image
-                g.DrawString(name, new Font("Arial", 16), Brushes.Red, new PointF(2, targetHeight));
+                using (Font nameFont = new Font("Arial", 16))
+                {
+                    g.DrawString(name, nameFont, Brushes.Red, new PointF(2, targetHeight));
+                }
             }
 
             iconWithAspectRatio.Dispose(); // Clean up the resized icon bitmap
@@ -213,9 +216,11 @@ namespace StationMaster
                         byte[] imageBytes = webClient.DownloadData(imageUrl);
 
                         using (MemoryStream ms = new MemoryStream(imageBytes))
+                        using (Bitmap downloaded = new Bitmap(ms))
                         {
-                            // Create a Bitmap from the downloaded image data
-                            return new Bitmap(ms);
+                            // A copy, which needs no stream: the one read from the stream needs
+                            // it for as long as it lives.
+                            return new Bitmap(downloaded);
                         }
                     }
                 }
@@ -243,6 +248,8 @@ namespace StationMaster
             double lon1 = start.Lng * Math.PI / 180.0;
             double lat2 = end.Lat * Math.PI / 180.0;
             double lon2 = end.Lng * Math.PI / 180.0;
+            // The angle between the two points, seen from the centre of the earth
+            double d = Math.Acos(Math.Sin(lat1) * Math.Sin(lat2) + Math.Cos(lat1) * Math.Cos(lat2) * Math.Cos(lon2 - lon1));
 
             // Loop through numPoints and interpolate points along the great-circle route
             for (int i = 0; i <= numPoints; i++)
@@ -250,8 +257,8 @@ namespace StationMaster
                 double fraction = (double)i / numPoints;
 
                 // Great circle interpolation formulas
-                double A = Math.Sin((1 - fraction) * Math.PI) / Math.Sin(Math.PI);
-                double B = Math.Sin(fraction * Math.PI) / Math.Sin(Math.PI);
+                double A = Math.Sin((1 - fraction) * d) / Math.Sin(d);
+                double B = Math.Sin(fraction * d) / Math.Sin(d);
 
                 double x = A * Math.Cos(lat1) * Math.Cos(lon1) + B * Math.Cos(lat2) * Math.Cos(lon2);
                 double y = A * Math.Cos(lat1) * Math.Sin(lon1) + B * Math.Cos(lat2) * Math.Sin(lon2);

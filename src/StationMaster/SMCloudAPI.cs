@@ -96,13 +96,13 @@ namespace StationMaster
                     HttpResponseMessage response;
                     if (Environment.MachineName.Contains("DEV-WORKSTATION") == true)
                     {
-                        response = await httpClient.PostAsync((debug ? devhost : host) + "/api/rig_control/" + station_callsign, null);
+                        response = await httpClient.PostAsync((debug ? devhost : host) + "/api/rig_control/" + Uri.EscapeDataString(station_callsign), null);
 
 
                     }
                     else
                     {
-                         response = await httpClient.PostAsync(host + "/api/rig_control/" + station_callsign, null);
+                         response = await httpClient.PostAsync(host + "/api/rig_control/" + Uri.EscapeDataString(station_callsign), null);
 
                     }
 
@@ -153,7 +153,8 @@ namespace StationMaster
                         using (HttpResponseMessage response = await httpClient.PostAsync((debug ? devhost : host) + "/api/qso/upsert", new FormUrlEncodedContent(SerializedData)))
                         {
                             Qso QsoAttributes = JsonConvert.DeserializeObject<Qso>(await response.Content.ReadAsStringAsync());
-                            return QsoAttributes.qdo_id.ToString();
+                            // A refusal carries no id: null, as for any other failure.
+                            return response.IsSuccessStatusCode && QsoAttributes.qdo_id > 0 ? QsoAttributes.qdo_id.ToString() : null;
                         }
 
                     }
@@ -162,7 +163,8 @@ namespace StationMaster
                         using (HttpResponseMessage response = await httpClient.PostAsync(host + "/api/qso/upsert", new FormUrlEncodedContent(SerializedData)))
                         {
                             Qso QsoAttributes = JsonConvert.DeserializeObject<Qso>(await response.Content.ReadAsStringAsync());
-                            return QsoAttributes.qdo_id.ToString();
+                            // A refusal carries no id: null, as for any other failure.
+                            return response.IsSuccessStatusCode && QsoAttributes.qdo_id > 0 ? QsoAttributes.qdo_id.ToString() : null;
                         }
                     }
 
@@ -223,8 +225,9 @@ namespace StationMaster
                     return false;
                 }
 
-                HttpClient H = new HttpClient();
-                var content = new MultipartFormDataContent();
+                // Disposing the content also closes the files it reads.
+                using HttpClient H = new HttpClient();
+                using var content = new MultipartFormDataContent();
                 int i = 0;
                 foreach (var f in files)
                 {
@@ -239,18 +242,20 @@ namespace StationMaster
                 {
                     HttpResponseMessage response = await H.PostAsync((debug ? devhost : host) + "/api/sstv/bulkupload", content);
                     MessageBox.Show(await response.Content.ReadAsStringAsync());
+                    return response.IsSuccessStatusCode;
                 }
                 else
                 {
                     HttpResponseMessage response = await H.PostAsync(host + "/api/sstv/bulkupload", content);
                     MessageBox.Show(await response.Content.ReadAsStringAsync());
+                    return response.IsSuccessStatusCode;
 
                 }
 
             }
             catch (Exception ex)
             {
-
+                SMDebug.Log("SSTV image upload failed: " + ex.Message);
             }
             return false;
         }
@@ -263,8 +268,9 @@ namespace StationMaster
                 {
                     return false;
                 }
-                HttpClient H = new HttpClient();
-                var content = new MultipartFormDataContent();
+                // Disposing the content also closes the files it reads.
+                using HttpClient H = new HttpClient();
+                using var content = new MultipartFormDataContent();
                 int i = 0;
                 foreach (var f in mp3files)
                 {
@@ -279,17 +285,19 @@ namespace StationMaster
                 if (Environment.MachineName.Contains("DEV-WORKSTATION") == true)
                 {
                     HttpResponseMessage response = await H.PostAsync((debug ? devhost : host) + "/api/mp3/bulkupload", content);
+                    return response.IsSuccessStatusCode;
                 }
                 else
                 {
                     HttpResponseMessage response = await H.PostAsync(host + "/api/mp3/bulkupload", content);
+                    return response.IsSuccessStatusCode;
 
                 }
 
             }
             catch (Exception ex)
             {
-
+                SMDebug.Log("MP3 upload failed: " + ex.Message);
             }
             return false;
         }

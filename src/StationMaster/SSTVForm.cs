@@ -69,11 +69,15 @@ namespace StationMaster
 
         /// <summary>
         /// Collects up to 51 paths, newest creation time first. The counter is checked after each
-        /// add, so the 51st file is still added before the break.
+        /// add, so the 51st file is still added before the break. Without the folder there are none.
         /// </summary>
         private async void loadImages()
         {
             DirectoryInfo di = new DirectoryInfo("C:\\Ham\\MMSSTV\\History\\");
+            if (!di.Exists)
+            {
+                return;
+            }
             IOrderedEnumerable<FileInfo> SortedList = di.EnumerateFiles("*.bmp").OrderByDescending(f => f.CreationTime);
             int i = 0;
             foreach (FileInfo fileInfo in SortedList)
@@ -99,6 +103,8 @@ namespace StationMaster
             };
             SSTVImageTimer.Tick += new EventHandler(ImageTimer_Tick);
             SSTVImageTimer.Start();
+            // Closing stops the image timer and the recording.
+            FormClosed += (s, a) => { SSTVImageTimer.Dispose(); listener?.Dispose(); };
         }
 
         /// <summary>
@@ -128,6 +134,11 @@ namespace StationMaster
             {
                 if (WaveInEvent.GetCapabilities(deviceNumber).ProductName == this.sound_source)
                     break;
+            }
+            if (deviceNumber == WaveInEvent.DeviceCount)
+            {
+                MessageBox.Show("Please select your spectrum sound recording source in the File>Settings>Visual Effects", "Station Master");
+                return;
             }
             
             // At 6000 Hz the highest frequency that can appear is 3000 Hz. With 1024 points the

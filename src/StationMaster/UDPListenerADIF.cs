@@ -14,6 +14,7 @@ using System.Collections.Concurrent;
 using M0LTE.AdifLib;
 using System.Threading;
 using System.Data;
+using System.Globalization;
 
 namespace StationMaster
 {
@@ -26,7 +27,7 @@ namespace StationMaster
         {
             try
             {
-                UdpClient listener = new UdpClient(listenPort);
+                using UdpClient listener = new UdpClient(listenPort);
                 IPEndPoint groupEP = new IPEndPoint(System.Net.IPAddress.Any, listenPort);
 
                 while (!cancellationToken.IsCancellationRequested)
@@ -87,7 +88,8 @@ namespace StationMaster
                             adiiFile.records2[0].TxPower ?? ((string)(RegistrySettings.GetSetting(RegistrySettings.SettingName.user_power) ?? "")))) ?? "",
                             sub_mode = (adiiFile.records2[0].Fields.TryGetValue("submode", out string SubModeValue) ? SubModeValue : "") ?? "",
                             band = adiiFile.records2[0].Band,
-                            freq = (Math.Round((double.Parse(adiiFile.records2[0].FreqMHz)) * 1000, 3)).ToString(),
+                            // ADIF gives MHz with a dot; a record without a frequency gets 0.
+                            freq = (Math.Round((double.TryParse(adiiFile.records2[0].FreqMHz, NumberStyles.Float, CultureInfo.InvariantCulture, out double freqMHz) ? freqMHz : 0) * 1000, 3)).ToString(),
                             mode = (adiiFile.records2[0].Mode) ?? "",
                             call = adiiFile.records2[0].Call ?? "",
                             station_callsign = adiiFile.records2[0].StationCallsign ?? "",

@@ -51,7 +51,7 @@ namespace StationMaster
             try
             {
                 int _port = (int)RegistrySettings.GetSetting(RegistrySettings.SettingName.xml_server_port) > 0 ? (int)RegistrySettings.GetSetting(RegistrySettings.SettingName.xml_server_port) : 3444;
-                UdpClient receivingUdpClient = new UdpClient(_port);
+                using UdpClient receivingUdpClient = new UdpClient(_port);
                 IPEndPoint RemoteIpEndPoint = new IPEndPoint(IPAddress.Any, _port);
                 while (!cancellationToken.IsCancellationRequested)
                 {
@@ -64,7 +64,17 @@ namespace StationMaster
                     string returnData = Encoding.ASCII.GetString(receiveBytes, 0, receiveBytes.Length);
                     SMDebug.Log("N1MM/HRD Listener received: " + returnData);
 
-                    XDocument saveDoc = XDocument.Parse(returnData);
+                    XDocument saveDoc;
+                    try
+                    {
+                        saveDoc = XDocument.Parse(returnData);
+                    }
+                    catch (XmlException ex)
+                    {
+                        // A datagram that is not XML is skipped; the listener carries on.
+                        SMDebug.Log("N1MM/HRD Listener skipped a datagram that is not XML: " + ex.Message);
+                        continue;
+                    }
                     XmlDocument xmlDoc = new XmlDocument(); //* create an XML document object
                     xmlDoc.LoadXml(saveDoc.ToString());
 
@@ -148,8 +158,11 @@ namespace StationMaster
                             {
                             }
                         }
-                        catch (Exception)
+                        catch (Exception ex)
                         {
+                            // A contact that cannot be read is not logged.
+                            SMDebug.Log("N1MM/HRD Listener could not read the contact: " + ex.Message);
+                            continue;
                         }
 
                         logContactAsync(contact);

@@ -51,6 +51,8 @@ namespace StationMaster
             timer1 = new Timer();
             timer1.Tick += new EventHandler(timer1_Tick);
             timer1.Interval = 100;
+            // Closing stops the timer and the recording.
+            FormClosed += (s, a) => { timer1.Dispose(); Wave?.StopRecording(); Wave?.Dispose(); };
 
             Text = "Station Master Desktop - Audio Waveform";
             sound_source = (RegistrySettings.GetSetting(RegistrySettings.SettingName.spectrum_sound_source) ?? "").ToString();
@@ -73,6 +75,11 @@ namespace StationMaster
             {
                 if (WaveInEvent.GetCapabilities(deviceNumber).ProductName == this.sound_source)
                     break;
+            }
+            if (deviceNumber == WaveInEvent.DeviceCount)
+            {
+                MessageBox.Show("Please select your spectrum sound recording source in the File>Settings>Visual Effects", "Station Master");
+                return;
             }
 
             if (Wave is not null)

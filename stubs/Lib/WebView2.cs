@@ -56,7 +56,12 @@ namespace Microsoft.Web.WebView2.WinForms
 
         private void RaiseNavigationCompleted() => NavigationCompleted?.Invoke(this, new CoreWebView2NavigationCompletedEventArgs(true));
 
-        public Task EnsureCoreWebView2Async(CoreWebView2Environment environment = null) => Task.CompletedTask;
+        /// <summary>As the real control, the started browser shows about:blank until it is sent elsewhere.</summary>
+        public Task EnsureCoreWebView2Async(CoreWebView2Environment environment = null)
+        {
+            source ??= new Uri("about:blank");
+            return Task.CompletedTask;
+        }
 
         /// <summary>No page runs scripts here, so every script yields JSON null.</summary>
         public Task<string> ExecuteScriptAsync(string javaScript) => Task.FromResult("null");

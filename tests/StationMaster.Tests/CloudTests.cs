@@ -133,6 +133,10 @@ namespace StationMaster.Tests
                 Assert.True(PumpUntil(() => InCloud("G4CLA") != null && LocalCount("G4CLA") == 1 && LocalField("G4CLA", "cloud_id") != "0"));
                 Assert.Equal(InCloud("G4CLA").Id.ToString(), LocalField("G4CLA", "cloud_id"));
                 Assert.Equal("14200", InCloud("G4CLA").Fields["Freq"]);
+
+                // A refused upload gives no cloud id.
+                SaveSetting(SettingName.cloud_api_key, "not-an-account");
+                Assert.Null(ToCloud(new Contact { call = "G4CLR", freq = "14200", band = "20m", mode = "SSB", TS = DateTime.UtcNow }));
             }
         }
 
@@ -195,6 +199,15 @@ namespace StationMaster.Tests
                 Assert.True(PumpUntil(() => LocalCount("G4CLE") == 1)); // the stand-in sends G4CLD first
                 Assert.Equal(1, LocalCount("G4CLD"));
             }
+            // A refused download is shown, and the program carries on.
+            SaveSetting(SettingName.cloud_api_key, "not-an-account");
+            using (var form = new Form1())
+            using (var dialogs = new Dialogs())
+            {
+                _ = form.Handle;
+                Call(form, "pullFromCloudToolStripMenuItem_Click", null, EventArgs.Empty);
+                Assert.True(PumpUntil(() => dialogs.Captions.Contains("Download Error")));
+            }
         }
 
         [Fact]
@@ -253,6 +266,11 @@ namespace StationMaster.Tests
                 Assert.Equal("sstv", Cloud.Uploads[0].Kind);
                 Assert.Equal(bytes, Cloud.Uploads[0].Data);
                 Assert.True(PumpUntil(() => dialogs.Captions.Count == 2)); // the confirmation and the server's reply
+                // The upload let go of the image, and a direct post reports its success.
+                File.Open(image, FileMode.Open, FileAccess.ReadWrite, FileShare.None).Dispose();
+                var posted = new SMCloudAPI().PostSSTVImages(new List<string> { image });
+                Assert.True(PumpUntil(() => posted.IsCompleted));
+                Assert.True(posted.Result);
             }
         }
 

@@ -47,11 +47,14 @@ namespace StationMaster.Tests
             try
             {
                 Thread.Sleep(300);
+                // A record without a frequency, with its band, is logged too, and the listener carries on.
+                Send(23391, "<call:5>G0NOF<band:3>20m<mode:3>FT8<qso_date:8>20240213<time_on:6>201900<eor>");
                 Send(23391, "<call:5>G0UDP<freq:6>14.074<mode:3>FT8<qso_date:8>20240213<time_on:6>202000<rst_sent:3>-01<rst_rcvd:3>-09<eor>");
                 Assert.True(WaitUntil(() => Logged("G0UDP") != null));
                 DataRow row = Logged("G0UDP");
                 Assert.Equal("20m", row["Band"]);
                 Assert.Equal(new DateTime(2024, 2, 13, 20, 20, 0), (DateTime)row["TimeStamp"]);
+                Assert.True(WaitUntil(() => Logged("G0NOF") != null));
             }
             finally
             {
@@ -71,6 +74,7 @@ namespace StationMaster.Tests
             try
             {
                 Thread.Sleep(300);
+                Send(34491, "not xml"); // skipped
                 Send(34491, Contact("contactinfo", "G0NMM"));
                 Assert.True(WaitUntil(() => Logged("G0NMM") != null));
                 Assert.Equal("20m", Logged("G0NMM")["Band"]);

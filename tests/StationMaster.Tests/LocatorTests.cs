@@ -14,6 +14,7 @@ namespace StationMaster.Tests
             LatLng ll = MaidenheadLocator.LocatorToLatLng("IO91");
             Assert.Equal(51.5, ll.Lat, 6);
             Assert.Equal(-1.0, ll.Long, 6);
+            Assert.Equal("51.5N 1E", MaidenheadLocator.LocatorToLatLng("JO01").ToString());
         }
 
         [Fact]

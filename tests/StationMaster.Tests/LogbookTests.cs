@@ -1,4 +1,5 @@
 using System.Data;
+using System.Globalization;
 using System.Reflection;
 using BriveDex;
 using static BriveDex.RegistrySettings;
@@ -164,16 +165,29 @@ namespace StationMaster.Tests
         {
             using (var form = NewForm())
             {
-                string errors = Import(form,
-                    "<CALL:6>LB7IMA <QSO_DATE:8>20230105 <TIME_ON:6>101500 <BAND:3>40m <FREQ:5>7.074 <MODE:3>FT8 <EOR>\n" +
-                    "<CALL:6>LB7IMB <QSO_DATE:8>20230105 <TIME_ON:4>1130 <FREQ:6>14.205 <MODE:3>SSB <NAME:6>Pierre <EOR>\n" +
-                    "<QSO_DATE:8>20230105 <TIME_ON:6>120000 <BAND:3>20m <FREQ:6>14.074 <MODE:3>FT8 <EOR>\n" +
-                    "<CALL:6>LB7IMA <QSO_DATE:8>20230105 <TIME_ON:6>101500 <BAND:3>40m <FREQ:5>7.074 <MODE:3>FT8 <EOR>\n" +
-                    "<CALL:6>LB7IMC <QSO_DATE:8>20230105 <TIME_ON:6>090000 <FREQ:6>27.555 <MODE:2>FM <EOR>\n");
+                // ADIF frequencies are read the same where the decimal separator is a comma.
+                var culture = CultureInfo.CurrentCulture;
+                CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+                string errors;
+                try
+                {
+                    errors = Import(form,
+                        "<CALL:6>LB7IMA <QSO_DATE:8>20230105 <TIME_ON:6>101500 <BAND:3>40m <FREQ:5>7.074 <MODE:3>FT8 <EOR>\n" +
+                        "<CALL:6>LB7IMB <QSO_DATE:8>20230105 <TIME_ON:4>1130 <FREQ:6>14.205 <MODE:3>SSB <NAME:6>Pierre <EOR>\n" +
+                        "<QSO_DATE:8>20230105 <TIME_ON:6>120000 <BAND:3>20m <FREQ:6>14.074 <MODE:3>FT8 <EOR>\n" +
+                        "<CALL:6>LB7IMA <QSO_DATE:8>20230105 <TIME_ON:6>101500 <BAND:3>40m <FREQ:5>7.074 <MODE:3>FT8 <EOR>\n" +
+                        "<CALL:6>LB7IMC <QSO_DATE:8>20230105 <TIME_ON:6>090000 <FREQ:6>27.555 <MODE:2>FM <LAT:11>S033 51.000 <EOR>\n");
+                }
+                finally
+                {
+                    CultureInfo.CurrentCulture = culture;
+                }
 
                 Assert.Equal(1, Search("LB7IMA").Count);
                 Assert.Equal("Pierre", Search("LB7IMB")[0]["Name"]);
+                Assert.Equal("20m", Search("LB7IMB")[0]["Band"]);
                 Assert.Equal("11m", Search("LB7IMC")[0]["Band"]);
+                Assert.Equal("S033 51.000", Search("LB7IMC")[0]["Lat"]);
                 Assert.NotNull(errors);
                 Assert.Contains("<ERROR:7>No Call", errors);
                 Assert.Contains("<CALL:6>LB7IMA", errors);
@@ -188,11 +202,15 @@ namespace StationMaster.Tests
             {
                 string errors = Import(form,
                     "<CALL:6>LB8BAD <QSO_DATE:8>20230106 <TIME_ON:6>101500 <BAND:3>40m <FREQ:3>abc <MODE:3>FT8 <EOR>\n" +
-                    "<QSO_DATE:8>20230106 <TIME_ON:6>120000 <BAND:3>20m <FREQ:6>14.074 <MODE:3>FT8 <EOR>\n");
+                    "<QSO_DATE:8>20230106 <TIME_ON:6>120000 <BAND:3>20m <FREQ:6>14.074 <MODE:3>FT8 <EOR>\n" +
+                    "<CALL:6>LB8NOM <QSO_DATE:8>20230106 <TIME_ON:6>111500 <BAND:3>40m <FREQ:5>7.074 <EOR>\n");
 
                 Assert.Equal(0, Search("LB8BAD").Count);
                 Assert.Contains("<CALL:6>LB8BAD", errors);
                 Assert.Contains("<ERROR:", errors.Split('\n').Single(l => l.Contains("LB8BAD")));
+                // The insert fails (no mode): listed, not reported as imported.
+                Assert.Equal(0, Search("LB8NOM").Count);
+                Assert.Contains("<ERROR:", errors.Split('\n').Single(l => l.Contains("LB8NOM")));
             }
         }
 
@@ -221,11 +239,13 @@ namespace StationMaster.Tests
         }
 
         [Fact]
-        public void ParserKeepsPackedFieldsAndTheValueThatEndsTheRecord()
+        public void ParserKeepsPackedTypedAndEmptyFieldsAndTheValueThatEndsTheRecord()
         {
-            Assert.True(StationMasterAdifRecord.TryParse("<call:5>G0ABC<band:3>20m<name:4>John", out var rec, out _));
+            Assert.True(StationMasterAdifRecord.TryParse("<call:5>G0ABC<band:3>20m<qso_date:8:D>20230105<comment:0><name:4>John", out var rec, out _));
             Assert.Equal("G0ABC", rec.Fields["CALL"]);
             Assert.Equal("20m", rec.Fields["BAND"]);
+            Assert.Equal("20230105", rec.Fields["QSO_DATE"]);
+            Assert.Equal("", rec.Fields["COMMENT"]);
             Assert.Equal("John", rec.Fields["NAME"]);
         }
 

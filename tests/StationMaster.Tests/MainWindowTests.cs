@@ -69,12 +69,34 @@ namespace StationMaster.Tests
         }
 
         [Fact]
-        public void CreditsClosedBeforeTheScrollEndsStopsItsTimer()
+        public void CreditsClosedBeforeTheScrollEndsAndAClosedClockStopTheirTimers()
         {
             var credits = new CreditsForm(new List<string> { "Station Master" });
             credits.Show();
             credits.Close();
             Assert.False(Field<System.Windows.Forms.Timer>(credits, "_timer").Enabled);
+
+            var clock = new ClockForm();
+            clock.Show();
+            clock.Close();
+            Assert.False(Field<System.Windows.Forms.Timer>(clock, "timer").Enabled);
+        }
+
+        [Fact]
+        public void FirstSdrToggleLoadsThePageThenTunesIt()
+        {
+            BecomeUiThread(); // the page's load is reported through this thread's message loop
+            using (var form = new Form1())
+            {
+                _ = form.Handle;
+                Field<TextBox>(form, "textBoxFreq").Text = "14200";
+                var toggle = Field<Button>(form, "button3");
+                Call(form, "button3_Click_1", toggle, EventArgs.Empty);
+
+                Assert.True(PumpUntil(() => toggle.Text == "TOGGLE WEB SDR"));
+                Assert.True(Field<bool>(form, "sdr_playing"));
+                Assert.Contains("Set SDR freq to 14200", Field<RichTextBox>(form, "richTextBox1").Text);
+            }
         }
     }
 }

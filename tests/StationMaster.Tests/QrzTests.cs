@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Reflection;
 using BriveDex;
 using StandIn;
@@ -53,10 +54,16 @@ namespace StationMaster.Tests
             sql.InitiateDatabase();
             string id = await sql.DxlogNewContact(new Contact { call = "W1XQZ", band = "20m", freq = "14200", mode = "SSB", snt = "59", rcv = "57" }, false);
 
-            string logId = await QrzAPI.AddAdifToQRZAsync(sql.GetAdiItemFromLog(id));
+            // The ADIF frequency has a dot where the decimal separator is a comma.
+            var culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            string adif = sql.GetAdiItemFromLog(id);
+            CultureInfo.CurrentCulture = culture;
+            string logId = await QrzAPI.AddAdifToQRZAsync(adif);
             sql.setQrzId(id, logId);
             Assert.Equal(logId, sql.GetLogItemField(id, "qrz_id"));
             Assert.Contains("W1XQZ", Qrz.Logbook[logId]);
+            Assert.Contains("<FREQ:4>14.2", Qrz.Logbook[logId]);
 
             // An N1MM delete removes the contact at QRZ too, with only the QRZ API key set up.
             typeof(UDPListenerN1MM).GetMethod("DeleteEverywhere", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, new object[] { id });

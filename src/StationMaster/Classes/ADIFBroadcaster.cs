@@ -15,7 +15,7 @@ namespace StationMaster.Classes
                 // cast to int, so a non-integer value throws and send returns false.
                 Int32 port = (int)BriveDex.RegistrySettings.GetSetting(BriveDex.RegistrySettings.SettingName.udp_forwarder_port) > 0 ? (int)BriveDex.RegistrySettings.GetSetting(BriveDex.RegistrySettings.SettingName.udp_forwarder_port) : 3333; // send on port 3333 default
 
-                var client = new UdpClient();
+                using var client = new UdpClient();
                 var data = Encoding.UTF8.GetBytes(message);
 
                 // Sends the UTF-8 message to udp_forwarder_host, by default every host on the local

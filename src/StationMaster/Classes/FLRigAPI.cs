@@ -7,6 +7,7 @@ using System.Diagnostics;
 using System.Net;
 using StationMaster;
 using System.IO;
+using System.Globalization;
 using StationMaster.Interfaces;
 
 namespace StationMaster.Classes
@@ -183,9 +184,9 @@ namespace StationMaster.Classes
 
 		public void SetFreqHz(double freq)
 		{
-			// The caller passes kHz; multiplying by 1000 sends Hz, e.g. 14074.0 becomes
+			// The caller passes kHz; multiplying by 1000 sends whole Hz, e.g. 14074.0 becomes
 			// "14074000".
-			var freq_string = (freq * 1000).ToString();
+			var freq_string = Math.Round(freq * 1000).ToString(CultureInfo.InvariantCulture);
 
 			var sendxml = @"<?xml version=""1.0""?>"+
 							@"<methodCall>"+
@@ -286,7 +287,7 @@ namespace StationMaster.Classes
 				if (response.StatusCode == HttpStatusCode.OK)
 				{
 
-					StreamReader reader = new StreamReader(response.GetResponseStream());
+					using StreamReader reader = new StreamReader(response.GetResponseStream());
 					return reader.ReadToEnd();
 
 				}

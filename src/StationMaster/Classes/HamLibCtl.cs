@@ -22,6 +22,7 @@ namespace StationMaster.Classes
         private string rig_name = "HAMLIB";
         private System.Windows.Forms.Timer rigpoller = new System.Windows.Forms.Timer();
         private List<string> commandQueue = new List<string>();
+        private readonly object tickLock = new object();
 
         /// <summary>
         /// baseArgs must end with a space because the command text is appended directly.
@@ -41,14 +42,27 @@ namespace StationMaster.Classes
            
             (new System.Threading.Thread(() =>
             {
+                // One tick's thread at a time: a tick that finds the last one still running skips.
+                if (!System.Threading.Monitor.TryEnter(tickLock))
+                {
+                    return;
+                }
                 try
                 {
                     // A queued command takes the whole tick, so the reads are skipped on that tick
-                    // and one queued command runs per second.
-                    if (commandQueue.Count > 0 && !command_running)
+                    // and one queued command runs per second. The queue is shared with the UI
+                    // thread, so it is only touched under its lock.
+                    string command = null;
+                    lock (commandQueue)
                     {
-                        var command = commandQueue[0];
-                        commandQueue.RemoveAt(0);
+                        if (commandQueue.Count > 0 && !command_running)
+                        {
+                            command = commandQueue[0];
+                            commandQueue.RemoveAt(0);
+                        }
+                    }
+                    if (command != null)
+                    {
                         ExecuteHamlibCommand(command);
                         return;
                     }
@@ -69,6 +83,10 @@ namespace StationMaster.Classes
                 catch (Exception)
                 {
                 }
+                finally
+                {
+                    System.Threading.Monitor.Exit(tickLock);
+                }
             })).Start();
         }
 
@@ -76,11 +94,11 @@ namespace StationMaster.Classes
         {
             if (state)
             {
-                commandQueue.Add("T 1");
+                lock (commandQueue) commandQueue.Add("T 1");
             }
             else
             {
-                commandQueue.Add("T 0");
+                lock (commandQueue) commandQueue.Add("T 0");
             }
         }
         public int GetFreqHz()
@@ -139,7 +157,7 @@ namespace StationMaster.Classes
             last_freq = (int)freq;
 
             var command = $"F {last_freq}";
-            commandQueue.Add(command);
+            lock (commandQueue) commandQueue.Add(command);
         }
 
         public void SetMode(string mode)
@@ -156,7 +174,7 @@ namespace StationMaster.Classes
 
             // The trailing -1 is the passband argument, placed after a newline.
             var command = $"M {mode} {Environment.NewLine}-1";
-            commandQueue.Add(command);
+            lock (commandQueue) commandQueue.Add(command);
         }
 
         public void Start()
@@ -199,22 +217,28 @@ namespace StationMaster.Classes
         }
        private string ExecuteHamlibCommand(string? commandArgs)
         {
-            // The flag is cleared only on a normal return, so an exception from Start or the read
-            // leaves it set and blocks later ticks.
+            // The flag is cleared however the command ends, so a failed start does not block
+            // later ticks.
             command_running = true;
-            using (Process process = new Process())
+            try
             {
-                process.StartInfo.FileName = hamlibPath;
-                process.StartInfo.Arguments = baseArgs + commandArgs;
-                process.StartInfo.RedirectStandardOutput = true;
-                process.StartInfo.UseShellExecute = false;
-                process.StartInfo.CreateNoWindow = true;
+                using (Process process = new Process())
+                {
+                    process.StartInfo.FileName = hamlibPath;
+                    process.StartInfo.Arguments = baseArgs + commandArgs;
+                    process.StartInfo.RedirectStandardOutput = true;
+                    process.StartInfo.UseShellExecute = false;
+                    process.StartInfo.CreateNoWindow = true;
 
-                process.Start();
-                var output = process.StandardOutput.ReadToEnd();
-                process.WaitForExit();
+                    process.Start();
+                    var output = process.StandardOutput.ReadToEnd();
+                    process.WaitForExit();
+                    return output.Trim();
+                }
+            }
+            finally
+            {
                 command_running = false;
-                return output.Trim();
             }
         }
     }

@@ -80,6 +80,7 @@ namespace StationMaster.Classes
         private async Task ProcessContacts(List<string> IDs)
         {
             isRunning = true;
+            stopMaintenance = false;
             int totalCount = IDs.Count;
             int processedCount = 0;
             // A progress window is only created when the constructor asked for one.
@@ -92,8 +93,7 @@ namespace StationMaster.Classes
 
             foreach (var ID in IDs)
             {
-                // stopMaintenance is never reset, so once the window is closed every later run on
-                // this instance stops before its first contact.
+                // stopMaintenance is set when the window is closed and cleared when a run starts.
                 if (stopMaintenance)
                 {
                     break;

@@ -115,18 +115,18 @@ namespace StationMaster.Classes
         }
 
         /// <summary>
-        /// Each tick sends power and main S-meter reads. Only models whose name contains FTDX101
-        /// are also asked for the second receiver's meter.
+        /// Each tick sends power and main S-meter reads, each reply read up to its ';'. Only models
+        /// whose name contains FTDX101 are also asked for the second receiver's meter.
         /// </summary>
         private void Yaesu_Tick(object? sender, EventArgs e)
         {
             try
             {
-                (rig_number == 1 ? this.OmniRigEngine.Rig1 : this.OmniRigEngine.Rig2).SendCustomCommand("PC;", 2, null); //Power Read
-                (rig_number == 1 ? this.OmniRigEngine.Rig1 : this.OmniRigEngine.Rig2).SendCustomCommand("SM0;", 2, null);//Sub receiver
+                (rig_number == 1 ? this.OmniRigEngine.Rig1 : this.OmniRigEngine.Rig2).SendCustomCommand("PC;", 0, ";"); //Power Read
+                (rig_number == 1 ? this.OmniRigEngine.Rig1 : this.OmniRigEngine.Rig2).SendCustomCommand("SM0;", 0, ";");//Sub receiver
                 if (this.GetName().ToUpper().Contains("FTDX101"))
                 {
-                    (rig_number == 1 ? this.OmniRigEngine.Rig1 : this.OmniRigEngine.Rig2).SendCustomCommand("SM1;", 2, null);
+                    (rig_number == 1 ? this.OmniRigEngine.Rig1 : this.OmniRigEngine.Rig2).SendCustomCommand("SM1;", 0, ";");
                 }
 
             }

@@ -885,14 +885,13 @@ namespace BriveDex
                 {
                     if (double.TryParse(freq, out double f))
                     {
-                        var user_freq = f < 1000 ? f * 1000 : f;
-
                         // The SDR page is given kHz. A value under 1000 is taken as MHz and
                         // scaled, for the page and for the sideband choice below.
                         if(f < 1000)
                         {
                             f = f * 1000;
                         }
+                        var user_freq = f;
                         
                         Browser4.ExecuteScriptAsync($"setfreqif('{f}');");
 

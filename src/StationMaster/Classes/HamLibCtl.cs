@@ -72,8 +72,8 @@ namespace StationMaster.Classes
                     }
 
                     GetFreq1();
-                    // Another tick's thread may have started a command while the frequency read
-                    // ran, so the mode read is skipped to avoid two rigctl processes at once.
+                    // Ticks' threads take turns (tickLock), so no other rigctl process runs while the
+                    // frequency is read; a command still marked as running skips the mode read.
                     if (command_running)
                     {
                         return;

@@ -1,8 +1,6 @@
 using System.Net.Sockets;
 using System.Net;
 using System.Text;
-using BriveDex;
-using StationMaster;
 
 public class WsjtxDecoder
 {
@@ -33,7 +31,7 @@ public class WsjtxDecoder
             try
             {
                 byte[] bytesReceived = client.Receive(ref endPoint);
-                string decodedMessage = DecodeMessage(bytesReceived);
+                DecodeMessage(bytesReceived);
             }
             catch (Exception)
             {

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Data.SQLite;
 using System.Linq;
 
 namespace Classes
@@ -46,11 +45,11 @@ namespace Classes
         public new static bool TryParse(string record, out StationMasterAdiContactRecord adifContactRecord, out string error)
         {
         
-            if (BriveDex.StationMasterAdifRecord.TryParse(record, out BriveDex.StationMasterAdifRecord a, out error))
+            if (BriveDex.StationMasterAdifRecord.TryParse(record, out BriveDex.StationMasterAdifRecord parsedRecord, out error))
             {
-                adifContactRecord = new Classes.StationMasterAdiContactRecord();
+                adifContactRecord = new StationMasterAdiContactRecord();
 
-                foreach (var kvp in a.Fields)
+                foreach (var kvp in parsedRecord.Fields)
                 {
                     // Keys are upper-cased before the check. If two keys differ only in case, the
                     // first one is kept and the later one is skipped.

@@ -5,8 +5,6 @@ using System.IO;
 using System.Net;
 using GMap.NET.WindowsForms;
 using GMap.NET.WindowsForms.Markers;
-using Newtonsoft.Json.Linq;
-using Newtonsoft.Json;
 using StationMaster.Interfaces;
 using System.Windows.Forms;
 

@@ -1,4 +1,3 @@
-using BriveDex;
 using Newtonsoft.Json;
 using StationMaster.Classes;
 using System;
@@ -6,7 +5,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net.Http;
-using System.Text.Json;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 

@@ -1,9 +1,7 @@
-using System.Diagnostics; 
 using NAudio.Wave;
 using Timer = System.Windows.Forms.Timer;
 using Spectrogram;
 using BriveDex;
-using System.Diagnostics;
 
 namespace StationMaster
 {

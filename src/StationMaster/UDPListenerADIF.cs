@@ -1,19 +1,12 @@
 using BriveDex;
 using StationMaster.Classes;
 using System;
-using System.Data.Common;
-using System.Data.SQLite;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
-using System.Text;
-using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using System.Windows.Forms;
-using System.Collections.Concurrent;
-using M0LTE.AdifLib;
 using System.Threading;
-using System.Data;
 using System.Globalization;
 
 namespace StationMaster

@@ -1,5 +1,3 @@
-using System.Text.Json;
-
 namespace StationMaster
 {
     public partial class WhoSpottedMe : Form

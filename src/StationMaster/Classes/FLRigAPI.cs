@@ -1,11 +1,9 @@
 using System;
 using System.Linq;
-using System.Text;
 using System.Windows.Forms;
 using System.Diagnostics;
 
 using System.Net;
-using StationMaster;
 using System.IO;
 using System.Globalization;
 using StationMaster.Interfaces;

@@ -5,8 +5,6 @@ using OmniRig; // COM object generated from OmniRig
 using System;
 using System.Diagnostics;
 using System.Linq;
-using System.Security.Cryptography;
-using System.Text;
 using System.Windows.Forms;
 using static BriveDex.RegistrySettings;
 

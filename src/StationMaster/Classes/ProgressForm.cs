@@ -1,5 +1,3 @@
-using Classes;
-using BriveDex;
 using System.Windows.Forms;
 
 namespace StationMaster.Classes

@@ -1,8 +1,3 @@
-using System.Data.SQLite;
-using System.Drawing.Printing;
-using System.Runtime.CompilerServices;
-using static System.Net.Mime.MediaTypeNames;
-
 namespace StationMaster.Modals
 {
     /// <summary>

@@ -22,24 +22,24 @@ namespace StationMaster
             try
             {
                 var API_KEY = (BriveDex.RegistrySettings.GetSetting(BriveDex.RegistrySettings.SettingName.cloud_api_key) ?? "").ToString();
-                if (string.IsNullOrEmpty((API_KEY).ToString()))
+                if (string.IsNullOrEmpty(API_KEY))
                 {
                     return;
                 }
                 var fields = new Dictionary<string, string>();
-                fields.Add("api_key", (API_KEY).ToString().TrimEnd('/'));
+                fields.Add("api_key", API_KEY.TrimEnd('/'));
                 fields.Add("qdo_id", cloud_id);
                 using (HttpClient httpClient = new HttpClient())
                 {
                     if (Environment.MachineName.Contains("DEV-WORKSTATION") == true)
                     {
-                        HttpResponseMessage response = await httpClient.PostAsync((debug ? devhost : host) + "/api/qso/nuke", new FormUrlEncodedContent(fields));
+                        await httpClient.PostAsync((debug ? devhost : host) + "/api/qso/nuke", new FormUrlEncodedContent(fields));
 
 
                     }
                     else
                     {
-                        HttpResponseMessage response = await httpClient.PostAsync(host + "/api/qso/nuke", new FormUrlEncodedContent(fields));
+                        await httpClient.PostAsync(host + "/api/qso/nuke", new FormUrlEncodedContent(fields));
 
                     }
 
@@ -56,24 +56,24 @@ namespace StationMaster
             try
             {
                 var API_KEY = (BriveDex.RegistrySettings.GetSetting(BriveDex.RegistrySettings.SettingName.cloud_api_key) ?? "").ToString();
-                if (string.IsNullOrEmpty((API_KEY).ToString()))
+                if (string.IsNullOrEmpty(API_KEY))
                 {
                     return;
                 }
                 var data = new Dictionary<string, string>();
-                data.Add("api_key", (API_KEY).ToString().TrimEnd('/'));
+                data.Add("api_key", API_KEY.TrimEnd('/'));
                 data.Add("data", System.Text.Json.JsonSerializer.Serialize(fields));
                 using (HttpClient httpClient = new HttpClient())
                 {
                     if (Environment.MachineName.Contains("DEV-WORKSTATION") == true)
                     {
-                        HttpResponseMessage response = await httpClient.PostAsync((debug ? devhost : host) + "/api/rigcontrol/upsert", new FormUrlEncodedContent(data));
+                        await httpClient.PostAsync((debug ? devhost : host) + "/api/rigcontrol/upsert", new FormUrlEncodedContent(data));
 
 
                     }
                     else
                     {
-                        HttpResponseMessage response = await httpClient.PostAsync(host + "/api/rigcontrol/upsert", new FormUrlEncodedContent(data));
+                        await httpClient.PostAsync(host + "/api/rigcontrol/upsert", new FormUrlEncodedContent(data));
 
                     }
 
@@ -136,13 +136,13 @@ namespace StationMaster
             try
             {
                 var API_KEY = (BriveDex.RegistrySettings.GetSetting(BriveDex.RegistrySettings.SettingName.cloud_api_key) ?? "").ToString();
-                if (string.IsNullOrEmpty((API_KEY).ToString()))
+                if (string.IsNullOrEmpty(API_KEY))
                 {
                     return null;
                 }
 
                 var SerializedData = new Dictionary<string, string>();
-                SerializedData.Add("api_key", (API_KEY).ToString().TrimEnd('/'));
+                SerializedData.Add("api_key", API_KEY.TrimEnd('/'));
                 SerializedData.Add("data", System.Text.Json.JsonSerializer.Serialize(fields));
                 using (HttpClient httpClient = new HttpClient())
                 {
@@ -180,12 +180,12 @@ namespace StationMaster
             try
             {
                 var API_KEY = (BriveDex.RegistrySettings.GetSetting(BriveDex.RegistrySettings.SettingName.cloud_api_key) ?? "").ToString();
-                if (string.IsNullOrEmpty((API_KEY).ToString()))
+                if (string.IsNullOrEmpty(API_KEY))
                 {
                     return null;
                 }
                 var fields = new Dictionary<string, string>();
-                fields.Add("api_key", (API_KEY).ToString().TrimEnd('/'));
+                fields.Add("api_key", API_KEY.TrimEnd('/'));
                 using (HttpClient httpClient = new HttpClient())
                 {
                     HttpResponseMessage response;
@@ -217,7 +217,7 @@ namespace StationMaster
         {
             try
             {
-                var API_KEY = (string)(BriveDex.RegistrySettings.GetSetting(BriveDex.RegistrySettings.SettingName.cloud_api_key) ?? "").ToString().TrimEnd('/');
+                var API_KEY = (BriveDex.RegistrySettings.GetSetting(BriveDex.RegistrySettings.SettingName.cloud_api_key) ?? "").ToString().TrimEnd('/');
                 if (string.IsNullOrEmpty(API_KEY))
                 {
                     return false;
@@ -261,7 +261,7 @@ namespace StationMaster
         {
             try
             {
-                var API_KEY = (string)(BriveDex.RegistrySettings.GetSetting(BriveDex.RegistrySettings.SettingName.cloud_api_key) ?? "").ToString().TrimEnd('/');
+                var API_KEY = (BriveDex.RegistrySettings.GetSetting(BriveDex.RegistrySettings.SettingName.cloud_api_key) ?? "").ToString().TrimEnd('/');
                 if (string.IsNullOrEmpty(API_KEY))
                 {
                     return false;

@@ -160,8 +160,7 @@ namespace StationMaster
         /// </summary>
         public static int RescaleNumber(double num)
         {
-            int res = (int)(num/2600 * 3800);
-            return res;
+            return (int)(num/2600 * 3800);
         }
         private void timer1_Tick(object sender, EventArgs e)
         {

@@ -34,7 +34,7 @@ namespace StationMaster
                     string receivedData = System.Text.Encoding.ASCII.GetString(bytes, 0, bytes.Length);
                     if (receivedData.ToUpper().Contains("<EOH>"))
                     {
-                        receivedData = receivedData.Substring(receivedData.ToUpper().IndexOf("<EOH>") + +5);
+                        receivedData = receivedData.Substring(receivedData.ToUpper().IndexOf("<EOH>") + 5);
                     }
                     receivedData = "<adif_ver:5>3.1.0<programid:13>StationMaster<EOH>" + receivedData;
                     receivedData = System.Text.RegularExpressions.Regex.Replace(receivedData, "(?<! )<", " <");

@@ -195,7 +195,7 @@ namespace StationMaster.Classes
 									@"</param>"+
 								@"</params>"+
 							@"</methodCall>";
-			string commandReply = send_command(sendxml);
+			send_command(sendxml);
 		}
 
 		public void SetMode(string mode)
@@ -209,7 +209,7 @@ namespace StationMaster.Classes
 									@"</param>" +
 								@"</params>" +
 							@"</methodCall>";
-			string commandReply = send_command(sendxml);
+			send_command(sendxml);
 		}
 
 		public bool GetPTTDown()

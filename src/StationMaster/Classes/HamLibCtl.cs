@@ -204,7 +204,7 @@ namespace StationMaster.Classes
         {
             try
             {
-                var result = ExecuteHamlibCommand($"f");
+                var result = ExecuteHamlibCommand("f");
                 // A reply that is not an integer leaves the previous frequency unchanged.
                 if (int.TryParse(result, out var intFreq))
                 {

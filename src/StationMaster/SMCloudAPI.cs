@@ -224,7 +224,7 @@ namespace StationMaster
                 }
 
                 // Disposing the content also closes the files it reads.
-                using HttpClient H = new HttpClient();
+                using HttpClient httpClient = new HttpClient();
                 using var content = new MultipartFormDataContent();
                 int i = 0;
                 foreach (var f in files)
@@ -238,13 +238,13 @@ namespace StationMaster
                 content.Add(new StringContent(API_KEY), "api_key");
                 if (Environment.MachineName.Contains("DEV-WORKSTATION") == true)
                 {
-                    HttpResponseMessage response = await H.PostAsync((debug ? devhost : host) + "/api/sstv/bulkupload", content);
+                    HttpResponseMessage response = await httpClient.PostAsync((debug ? devhost : host) + "/api/sstv/bulkupload", content);
                     MessageBox.Show(await response.Content.ReadAsStringAsync());
                     return response.IsSuccessStatusCode;
                 }
                 else
                 {
-                    HttpResponseMessage response = await H.PostAsync(host + "/api/sstv/bulkupload", content);
+                    HttpResponseMessage response = await httpClient.PostAsync(host + "/api/sstv/bulkupload", content);
                     MessageBox.Show(await response.Content.ReadAsStringAsync());
                     return response.IsSuccessStatusCode;
 
@@ -267,7 +267,7 @@ namespace StationMaster
                     return false;
                 }
                 // Disposing the content also closes the files it reads.
-                using HttpClient H = new HttpClient();
+                using HttpClient httpClient = new HttpClient();
                 using var content = new MultipartFormDataContent();
                 int i = 0;
                 foreach (var f in mp3files)
@@ -282,12 +282,12 @@ namespace StationMaster
 
                 if (Environment.MachineName.Contains("DEV-WORKSTATION") == true)
                 {
-                    HttpResponseMessage response = await H.PostAsync((debug ? devhost : host) + "/api/mp3/bulkupload", content);
+                    HttpResponseMessage response = await httpClient.PostAsync((debug ? devhost : host) + "/api/mp3/bulkupload", content);
                     return response.IsSuccessStatusCode;
                 }
                 else
                 {
-                    HttpResponseMessage response = await H.PostAsync(host + "/api/mp3/bulkupload", content);
+                    HttpResponseMessage response = await httpClient.PostAsync(host + "/api/mp3/bulkupload", content);
                     return response.IsSuccessStatusCode;
 
                 }

@@ -201,7 +201,7 @@ namespace StationMaster
                 using (Font fnt = new Font("Arial", 28))
                 using (SolidBrush sld1 = new SolidBrush(Color.White))
                 using (Graphics gtx = Graphics.FromImage(bmp))
-                using (Pen penRed = new(Color.White))
+                using (Pen penWhite = new(Color.White))
                 {
                     // Only the first file that still exists is drawn, which is the newest, at
                     // (100,100) in the final displayed orientation.

@@ -114,10 +114,10 @@ namespace StationMaster
         {
             // The y limits only widen, symmetric about zero around the largest positive sample: a
             // peak of 12000 makes the range at least -12000 to 12000.
-            int mn = (int)AudioValues.Max();
-            var junk = formsPlot2.Plot.GetAxisLimits();
+            int peak = (int)AudioValues.Max();
+            var limits = formsPlot2.Plot.GetAxisLimits();
             
-            formsPlot2.Plot.SetAxisLimits(xMin: null, xMax: null, yMin: Math.Min(junk.YMin, -mn), yMax: Math.Max(junk.YMax, mn));
+            formsPlot2.Plot.SetAxisLimits(xMin: null, xMax: null, yMin: Math.Min(limits.YMin, -peak), yMax: Math.Max(limits.YMax, peak));
 
             formsPlot2.RefreshRequest(ScottPlot.RenderType.LowQualityThenHighQualityDelayed);
         }

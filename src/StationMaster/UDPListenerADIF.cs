@@ -103,9 +103,9 @@ namespace StationMaster
                         {
                             thisContact.SentNr = stx ?? "";
                         }
-                        if (adiiFile.records2[0].Fields.TryGetValue("stx_string", out string srx_text))
+                        if (adiiFile.records2[0].Fields.TryGetValue("stx_string", out string stx_text))
                         {
-                            thisContact.MiscText = srx_text ?? "";
+                            thisContact.MiscText = stx_text ?? "";
                         }
                         if (adiiFile.records2[0].Fields.TryGetValue("srx", out string srx))
                         {

@@ -61,7 +61,7 @@ namespace StationMaster
 
                         if (line != null)
                         {
-                            string ts = line.Replace("\t", " ")
+                            string normalized = line.Replace("\t", " ")
                                 .Replace(" DX ", " ")
                                 .Replace(" NA ", " ")
                                 .Replace("  ", " ")
@@ -70,19 +70,19 @@ namespace StationMaster
 
                             try
                             {
-                                if (ts.Split(" ")[0].Replace("_", "").Length == "230406172800".Length)
+                                if (normalized.Split(" ")[0].Replace("_", "").Length == "230406172800".Length)
                                 {
                                     entry dataEntry = new entry
                                     {
-                                        time = DateTime.ParseExact(ts.Split(" ")[0].Replace("_", ""), "yyMMddHHmmss", null),
-                                        tx_freq = ts.Split(" ")[1],
-                                        rx_tx = ts.Split(" ")[2],
-                                        mode = ts.Split(" ")[3],
-                                        db = ts.Split(" ")[4],
-                                        dt = ts.Split(" ")[5],
-                                        audio_freq = ts.Split(" ").Length > 6 ? ts.Split(" ")[6] : "",
-                                        to_call = ts.Split(" ").Length > 7 ? ts.Split(" ")[7].Replace("<", "").Replace(">", "") : "",
-                                        from_call = ts.Split(" ").Length > 8 ? ts.Split(" ")[8].Replace("<", "").Replace(">", "") ?? "" : ""
+                                        time = DateTime.ParseExact(normalized.Split(" ")[0].Replace("_", ""), "yyMMddHHmmss", null),
+                                        tx_freq = normalized.Split(" ")[1],
+                                        rx_tx = normalized.Split(" ")[2],
+                                        mode = normalized.Split(" ")[3],
+                                        db = normalized.Split(" ")[4],
+                                        dt = normalized.Split(" ")[5],
+                                        audio_freq = normalized.Split(" ").Length > 6 ? normalized.Split(" ")[6] : "",
+                                        to_call = normalized.Split(" ").Length > 7 ? normalized.Split(" ")[7].Replace("<", "").Replace(">", "") : "",
+                                        from_call = normalized.Split(" ").Length > 8 ? normalized.Split(" ")[8].Replace("<", "").Replace(">", "") ?? "" : ""
                                     };
 
                                     if (!call_signs.Contains(dataEntry.from_call))

@@ -71,14 +71,14 @@ namespace StationMaster.Classes
                         return;
                     }
 
-                    GetFreq1();
+                    ReadFreq();
                     // Ticks' threads take turns (tickLock), so no other rigctl process runs while the
                     // frequency is read; a command still marked as running skips the mode read.
                     if (command_running)
                     {
                         return;
                     }
-                    GetMode1();
+                    ReadMode();
                 }
                 catch (Exception)
                 {
@@ -187,7 +187,7 @@ namespace StationMaster.Classes
             rigpoller.Stop();
         }
 
-        public void GetMode1()
+        public void ReadMode()
         {
             try
             {
@@ -200,7 +200,7 @@ namespace StationMaster.Classes
             }
         }
 
-        private void GetFreq1()
+        private void ReadFreq()
         {
             try
             {

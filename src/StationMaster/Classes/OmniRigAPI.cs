@@ -21,10 +21,6 @@ namespace StationMaster.Classes
         private int PowerSetting;
         OmniRigX? OmniRigEngine;
 
-        /// <summary>
-        /// PM_PITCH's value of 16 is reused as the hex base in ToByteArray and as the reply length
-        /// for the CI-V commands.
-        /// </summary>
         const int PM_PITCH = 0x10;
         const int PM_TX = 0x400000;
         const int PM_CW_U = 0x800000;
@@ -104,7 +100,7 @@ namespace StationMaster.Classes
             int NumberChars = HexString.Length;
             byte[] bytes = new byte[NumberChars / 2];
             for (int i = 0; i < NumberChars; i += 2)
-                bytes[i / 2] = Convert.ToByte(HexString.Substring(i, 2), PM_PITCH);
+                bytes[i / 2] = Convert.ToByte(HexString.Substring(i, 2), 16);
             return bytes;
         }
 
@@ -140,8 +136,8 @@ namespace StationMaster.Classes
         {
             try
             {
-                SendCustomCommandICOM("FEFE94E01502FD", PM_PITCH, null); //sub Read
-                SendCustomCommandICOM("FEFE94E0140AFD", PM_PITCH, null); //power Read
+                SendCustomCommandICOM("FEFE94E01502FD", 16, null); //sub Read
+                SendCustomCommandICOM("FEFE94E0140AFD", 16, null); //power Read
             }
             catch (Exception ex)
             {

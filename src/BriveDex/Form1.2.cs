@@ -525,7 +525,7 @@ namespace BriveDex
                     if (SMRig != null)
                     {
                         SMRig.SetMode(entry.Value.First().Value);
-                        SMRig.SetFreqHz((double)Convert.ToDouble(entry.Value.First().Key) * 1000);
+                        SMRig.SetFreqKHz((double)Convert.ToDouble(entry.Value.First().Key) * 1000);
                     }
                     else
                     {

@@ -674,7 +674,7 @@ namespace BriveDex
                 {
                     if (SMRig != null)
                     {
-                        SMRig.SetFreqHz(f);
+                        SMRig.SetFreqKHz(f);
                     }
 
                     // Report New Freq to cloud

@@ -40,7 +40,7 @@ namespace BriveDex
             Log($"Following {_followStation} to {rig.Freq} {rig.Mode}");
             if (SMRig != null)
             {
-                SMRig.SetFreqHz(rig.Freq);
+                SMRig.SetFreqKHz(rig.Freq);
             }
             UpdateFrequencyBoxAndMeterValues(rig.Freq * 1000);
             try

@@ -77,7 +77,7 @@ namespace StationMaster.Tests
             {
                 var rig = new FLRigAPI();
                 Assert.Equal("FLRIGSTAND-IN", rig.GetName());
-                rig.SetFreqHz(14074);
+                rig.SetFreqKHz(14074);
                 rig.SetMode("CW");
                 Assert.True(PumpUntil(() => rig.GetFreqHz() == 14074000 && rig.GetMode() == "CW"));
                 Assert.Equal(100, rig.GetPowerSetting());

@@ -180,7 +180,7 @@ namespace StationMaster.Classes
 				current_freq = commandReply;
 		}
 
-		public void SetFreqHz(double freq)
+		public void SetFreqKHz(double freq)
 		{
 			// The caller passes kHz; multiplying by 1000 sends whole Hz, e.g. 14074.0 becomes
 			// "14074000".

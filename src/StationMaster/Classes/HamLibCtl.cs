@@ -144,7 +144,7 @@ namespace StationMaster.Classes
             return true;
         }
 
-        public void SetFreqHz(double freq)
+        public void SetFreqKHz(double freq)
         {
             // The guard compares the kHz argument against the stored Hz value, so it only matches
             // when both are zero.

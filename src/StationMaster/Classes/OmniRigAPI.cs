@@ -277,7 +277,7 @@ namespace StationMaster.Classes
         {
             (rig_number == 1 ? this.OmniRigEngine.Rig1 : this.OmniRigEngine.Rig2).SendCustomCommand(ToByteArray(command), length, ToByteArray(ReplyEnd));
         }
-        public void SetFreqHz(double freq)
+        public void SetFreqKHz(double freq)
         {
             // The caller passes kHz; OmniRig takes Hz.
             freq *= 1000;

@@ -1,7 +1,7 @@
 namespace StationMaster.Interfaces
 {
     /// <summary>
-    /// The rig control that FLRigAPI, HamLibCtl and OmniRigAPI offer; SetFreqHz takes kHz, GetFreqHz gives Hz.
+    /// The rig control that FLRigAPI, HamLibCtl and OmniRigAPI offer; SetFreqKHz takes kHz, GetFreqHz gives Hz.
     /// </summary>
     public interface ISMRig
     {
@@ -15,7 +15,7 @@ namespace StationMaster.Interfaces
         int GetFreqHz();
         int GetPowerSetting();
         bool RigAlive();
-        void SetFreqHz(double freq);
+        void SetFreqKHz(double freq);
         void SetMode(string mode);
         bool GetPTTDown();
         string GetMode();

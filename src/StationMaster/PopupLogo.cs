@@ -54,7 +54,7 @@ namespace StationMaster
         {
             // show the user's callsign
             label1.Text = BriveDex.RegistrySettings.GetSetting(BriveDex.RegistrySettings.SettingName.user_callsign) + "";
-            label1.Text = label1.Text.ToString().ToUpper().Trim();
+            label1.Text = label1.Text.ToUpper().Trim();
             
         }
 

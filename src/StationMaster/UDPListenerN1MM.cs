@@ -147,7 +147,7 @@ namespace StationMaster
                                 if (DateTime.TryParse(contactinfo["timestamp"].InnerText, out DateTime dt))
                                 {
                                     contact.DateIsSet = true;
-                                    contact.TS = dt; ;
+                                    contact.TS = dt;
                                 }
                                 else
                                 {

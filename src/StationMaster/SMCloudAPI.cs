@@ -1,4 +1,3 @@
-using BriveDex;
 using Newtonsoft.Json;
 using StationMaster.Classes;
 using System;
@@ -6,7 +5,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net.Http;
-using System.Text.Json;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 
@@ -24,24 +22,24 @@ namespace StationMaster
             try
             {
                 var API_KEY = (BriveDex.RegistrySettings.GetSetting(BriveDex.RegistrySettings.SettingName.cloud_api_key) ?? "").ToString();
-                if (string.IsNullOrEmpty((API_KEY).ToString()))
+                if (string.IsNullOrEmpty(API_KEY))
                 {
                     return;
                 }
                 var fields = new Dictionary<string, string>();
-                fields.Add("api_key", (API_KEY).ToString().TrimEnd('/'));
+                fields.Add("api_key", API_KEY.TrimEnd('/'));
                 fields.Add("qdo_id", cloud_id);
                 using (HttpClient httpClient = new HttpClient())
                 {
                     if (Environment.MachineName.Contains("DEV-WORKSTATION") == true)
                     {
-                        HttpResponseMessage response = await httpClient.PostAsync((debug ? devhost : host) + "/api/qso/nuke", new FormUrlEncodedContent(fields));
+                        await httpClient.PostAsync((debug ? devhost : host) + "/api/qso/nuke", new FormUrlEncodedContent(fields));
 
 
                     }
                     else
                     {
-                        HttpResponseMessage response = await httpClient.PostAsync(host + "/api/qso/nuke", new FormUrlEncodedContent(fields));
+                        await httpClient.PostAsync(host + "/api/qso/nuke", new FormUrlEncodedContent(fields));
 
                     }
 
@@ -58,24 +56,24 @@ namespace StationMaster
             try
             {
                 var API_KEY = (BriveDex.RegistrySettings.GetSetting(BriveDex.RegistrySettings.SettingName.cloud_api_key) ?? "").ToString();
-                if (string.IsNullOrEmpty((API_KEY).ToString()))
+                if (string.IsNullOrEmpty(API_KEY))
                 {
                     return;
                 }
                 var data = new Dictionary<string, string>();
-                data.Add("api_key", (API_KEY).ToString().TrimEnd('/'));
+                data.Add("api_key", API_KEY.TrimEnd('/'));
                 data.Add("data", System.Text.Json.JsonSerializer.Serialize(fields));
                 using (HttpClient httpClient = new HttpClient())
                 {
                     if (Environment.MachineName.Contains("DEV-WORKSTATION") == true)
                     {
-                        HttpResponseMessage response = await httpClient.PostAsync((debug ? devhost : host) + "/api/rigcontrol/upsert", new FormUrlEncodedContent(data));
+                        await httpClient.PostAsync((debug ? devhost : host) + "/api/rigcontrol/upsert", new FormUrlEncodedContent(data));
 
 
                     }
                     else
                     {
-                        HttpResponseMessage response = await httpClient.PostAsync(host + "/api/rigcontrol/upsert", new FormUrlEncodedContent(data));
+                        await httpClient.PostAsync(host + "/api/rigcontrol/upsert", new FormUrlEncodedContent(data));
 
                     }
 
@@ -138,13 +136,13 @@ namespace StationMaster
             try
             {
                 var API_KEY = (BriveDex.RegistrySettings.GetSetting(BriveDex.RegistrySettings.SettingName.cloud_api_key) ?? "").ToString();
-                if (string.IsNullOrEmpty((API_KEY).ToString()))
+                if (string.IsNullOrEmpty(API_KEY))
                 {
                     return null;
                 }
 
                 var SerializedData = new Dictionary<string, string>();
-                SerializedData.Add("api_key", (API_KEY).ToString().TrimEnd('/'));
+                SerializedData.Add("api_key", API_KEY.TrimEnd('/'));
                 SerializedData.Add("data", System.Text.Json.JsonSerializer.Serialize(fields));
                 using (HttpClient httpClient = new HttpClient())
                 {
@@ -182,12 +180,12 @@ namespace StationMaster
             try
             {
                 var API_KEY = (BriveDex.RegistrySettings.GetSetting(BriveDex.RegistrySettings.SettingName.cloud_api_key) ?? "").ToString();
-                if (string.IsNullOrEmpty((API_KEY).ToString()))
+                if (string.IsNullOrEmpty(API_KEY))
                 {
                     return null;
                 }
                 var fields = new Dictionary<string, string>();
-                fields.Add("api_key", (API_KEY).ToString().TrimEnd('/'));
+                fields.Add("api_key", API_KEY.TrimEnd('/'));
                 using (HttpClient httpClient = new HttpClient())
                 {
                     HttpResponseMessage response;
@@ -219,14 +217,14 @@ namespace StationMaster
         {
             try
             {
-                var API_KEY = (string)(BriveDex.RegistrySettings.GetSetting(BriveDex.RegistrySettings.SettingName.cloud_api_key) ?? "").ToString().TrimEnd('/');
+                var API_KEY = (BriveDex.RegistrySettings.GetSetting(BriveDex.RegistrySettings.SettingName.cloud_api_key) ?? "").ToString().TrimEnd('/');
                 if (string.IsNullOrEmpty(API_KEY))
                 {
                     return false;
                 }
 
                 // Disposing the content also closes the files it reads.
-                using HttpClient H = new HttpClient();
+                using HttpClient httpClient = new HttpClient();
                 using var content = new MultipartFormDataContent();
                 int i = 0;
                 foreach (var f in files)
@@ -240,13 +238,13 @@ namespace StationMaster
                 content.Add(new StringContent(API_KEY), "api_key");
                 if (Environment.MachineName.Contains("DEV-WORKSTATION") == true)
                 {
-                    HttpResponseMessage response = await H.PostAsync((debug ? devhost : host) + "/api/sstv/bulkupload", content);
+                    HttpResponseMessage response = await httpClient.PostAsync((debug ? devhost : host) + "/api/sstv/bulkupload", content);
                     MessageBox.Show(await response.Content.ReadAsStringAsync());
                     return response.IsSuccessStatusCode;
                 }
                 else
                 {
-                    HttpResponseMessage response = await H.PostAsync(host + "/api/sstv/bulkupload", content);
+                    HttpResponseMessage response = await httpClient.PostAsync(host + "/api/sstv/bulkupload", content);
                     MessageBox.Show(await response.Content.ReadAsStringAsync());
                     return response.IsSuccessStatusCode;
 
@@ -263,13 +261,13 @@ namespace StationMaster
         {
             try
             {
-                var API_KEY = (string)(BriveDex.RegistrySettings.GetSetting(BriveDex.RegistrySettings.SettingName.cloud_api_key) ?? "").ToString().TrimEnd('/');
+                var API_KEY = (BriveDex.RegistrySettings.GetSetting(BriveDex.RegistrySettings.SettingName.cloud_api_key) ?? "").ToString().TrimEnd('/');
                 if (string.IsNullOrEmpty(API_KEY))
                 {
                     return false;
                 }
                 // Disposing the content also closes the files it reads.
-                using HttpClient H = new HttpClient();
+                using HttpClient httpClient = new HttpClient();
                 using var content = new MultipartFormDataContent();
                 int i = 0;
                 foreach (var f in mp3files)
@@ -284,12 +282,12 @@ namespace StationMaster
 
                 if (Environment.MachineName.Contains("DEV-WORKSTATION") == true)
                 {
-                    HttpResponseMessage response = await H.PostAsync((debug ? devhost : host) + "/api/mp3/bulkupload", content);
+                    HttpResponseMessage response = await httpClient.PostAsync((debug ? devhost : host) + "/api/mp3/bulkupload", content);
                     return response.IsSuccessStatusCode;
                 }
                 else
                 {
-                    HttpResponseMessage response = await H.PostAsync(host + "/api/mp3/bulkupload", content);
+                    HttpResponseMessage response = await httpClient.PostAsync(host + "/api/mp3/bulkupload", content);
                     return response.IsSuccessStatusCode;
 
                 }

@@ -1,9 +1,7 @@
-using System.Diagnostics; 
 using NAudio.Wave;
 using Timer = System.Windows.Forms.Timer;
 using Spectrogram;
 using BriveDex;
-using System.Diagnostics;
 
 namespace StationMaster
 {
@@ -162,8 +160,7 @@ namespace StationMaster
         /// </summary>
         public static int RescaleNumber(double num)
         {
-            int res = (int)(num/2600 * 3800);
-            return res;
+            return (int)(num/2600 * 3800);
         }
         private void timer1_Tick(object sender, EventArgs e)
         {
@@ -204,7 +201,7 @@ namespace StationMaster
                 using (Font fnt = new Font("Arial", 28))
                 using (SolidBrush sld1 = new SolidBrush(Color.White))
                 using (Graphics gtx = Graphics.FromImage(bmp))
-                using (Pen penRed = new(Color.White))
+                using (Pen penWhite = new(Color.White))
                 {
                     // Only the first file that still exists is drawn, which is the newest, at
                     // (100,100) in the final displayed orientation.

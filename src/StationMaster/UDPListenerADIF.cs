@@ -1,19 +1,12 @@
 using BriveDex;
 using StationMaster.Classes;
 using System;
-using System.Data.Common;
-using System.Data.SQLite;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
-using System.Text;
-using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using System.Windows.Forms;
-using System.Collections.Concurrent;
-using M0LTE.AdifLib;
 using System.Threading;
-using System.Data;
 using System.Globalization;
 
 namespace StationMaster
@@ -41,7 +34,7 @@ namespace StationMaster
                     string receivedData = System.Text.Encoding.ASCII.GetString(bytes, 0, bytes.Length);
                     if (receivedData.ToUpper().Contains("<EOH>"))
                     {
-                        receivedData = receivedData.Substring(receivedData.ToUpper().IndexOf("<EOH>") + +5);
+                        receivedData = receivedData.Substring(receivedData.ToUpper().IndexOf("<EOH>") + 5);
                     }
                     receivedData = "<adif_ver:5>3.1.0<programid:13>StationMaster<EOH>" + receivedData;
                     receivedData = System.Text.RegularExpressions.Regex.Replace(receivedData, "(?<! )<", " <");
@@ -110,9 +103,9 @@ namespace StationMaster
                         {
                             thisContact.SentNr = stx ?? "";
                         }
-                        if (adiiFile.records2[0].Fields.TryGetValue("stx_string", out string srx_text))
+                        if (adiiFile.records2[0].Fields.TryGetValue("stx_string", out string stx_text))
                         {
-                            thisContact.MiscText = srx_text ?? "";
+                            thisContact.MiscText = stx_text ?? "";
                         }
                         if (adiiFile.records2[0].Fields.TryGetValue("srx", out string srx))
                         {

@@ -1,11 +1,9 @@
 using System;
 using System.Linq;
-using System.Text;
 using System.Windows.Forms;
 using System.Diagnostics;
 
 using System.Net;
-using StationMaster;
 using System.IO;
 using System.Globalization;
 using StationMaster.Interfaces;
@@ -182,7 +180,7 @@ namespace StationMaster.Classes
 				current_freq = commandReply;
 		}
 
-		public void SetFreqHz(double freq)
+		public void SetFreqKHz(double freq)
 		{
 			// The caller passes kHz; multiplying by 1000 sends whole Hz, e.g. 14074.0 becomes
 			// "14074000".
@@ -197,7 +195,7 @@ namespace StationMaster.Classes
 									@"</param>"+
 								@"</params>"+
 							@"</methodCall>";
-			string commandReply = send_command(sendxml);
+			send_command(sendxml);
 		}
 
 		public void SetMode(string mode)
@@ -211,7 +209,7 @@ namespace StationMaster.Classes
 									@"</param>" +
 								@"</params>" +
 							@"</methodCall>";
-			string commandReply = send_command(sendxml);
+			send_command(sendxml);
 		}
 
 		public bool GetPTTDown()

@@ -71,14 +71,14 @@ namespace StationMaster.Classes
                         return;
                     }
 
-                    GetFreq1();
+                    ReadFreq();
                     // Ticks' threads take turns (tickLock), so no other rigctl process runs while the
                     // frequency is read; a command still marked as running skips the mode read.
                     if (command_running)
                     {
                         return;
                     }
-                    GetMode1();
+                    ReadMode();
                 }
                 catch (Exception)
                 {
@@ -144,7 +144,7 @@ namespace StationMaster.Classes
             return true;
         }
 
-        public void SetFreqHz(double freq)
+        public void SetFreqKHz(double freq)
         {
             // The guard compares the kHz argument against the stored Hz value, so it only matches
             // when both are zero.
@@ -187,7 +187,7 @@ namespace StationMaster.Classes
             rigpoller.Stop();
         }
 
-        public void GetMode1()
+        public void ReadMode()
         {
             try
             {
@@ -200,11 +200,11 @@ namespace StationMaster.Classes
             }
         }
 
-        private void GetFreq1()
+        private void ReadFreq()
         {
             try
             {
-                var result = ExecuteHamlibCommand($"f");
+                var result = ExecuteHamlibCommand("f");
                 // A reply that is not an integer leaves the previous frequency unchanged.
                 if (int.TryParse(result, out var intFreq))
                 {

@@ -1,11 +1,9 @@
 using Classes;
-using StationMaster.Classes;
 using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Globalization;
 using System.IO;
-using System.Linq;
 using System.Text;
 using System.Windows.Forms;
 

@@ -1,12 +1,8 @@
 namespace BriveDex
 {
     using System;
-    using AmateurBandLib;
     using System.Windows.Forms;
     using System.Threading;
-    using System.Net.Sockets;
-    using System.Resources;
-    using StationMaster;
     using StationMaster.Classes;
 
     static class Program

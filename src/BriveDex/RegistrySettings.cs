@@ -1,9 +1,5 @@
-using AmateurBandLib;
-using GMap.NET.MapProviders;
-using Microsoft.Web.WebView2.Core;
 using Microsoft.Win32;
 using System;
-using System.Windows.Forms;
 
 namespace BriveDex
 {

@@ -7,7 +7,6 @@ using System.Threading.Tasks;
 using System.Windows.Forms;
 using System.Xml.Linq;
 using AmateurBandLib;
-using StationMaster;
 using StationMaster.Classes;
 using StationMaster.Interfaces;
 

@@ -89,13 +89,9 @@ namespace BriveDex
                     fileContent.Clear();
                 }
 
-                var adifList = new List<StationMasterAdiContactRecord>();
-
                 foreach (DataRow row in dataTable.Rows)
                 {
                     StationMasterAdiContactRecord adif = AdifFromLog(row);
-
-                    adifList.Add(adif);
 
                     fileContent.AppendLine(adif.ToString());
                 }
@@ -108,13 +104,9 @@ namespace BriveDex
                 fileContent.AppendLine($"Generated {DateTime.Now}");
                 fileContent.AppendLine("<EOH>");
 
-                var adifList = new List<StationMasterAdiContactRecord>();
-
                 foreach (DataRow row in dataTable.Rows)
                 {
                     StationMasterAdiContactRecord adif = AdifFromLog(row);
-
-                    adifList.Add(adif);
 
                     fileContent.AppendLine(adif.ToString());
                 }

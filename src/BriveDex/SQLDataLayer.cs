@@ -603,8 +603,7 @@ namespace BriveDex
                 {
                     if (data.Read())
                     {
-                        var _data = data;
-                        DateTime qsoStart = DateTime.SpecifyKind(DateTime.Parse(_data["TimeStamp"].ToString()), DateTimeKind.Utc);
+                        DateTime qsoStart = DateTime.SpecifyKind(DateTime.Parse(data["TimeStamp"].ToString()), DateTimeKind.Utc);
 
                         // The log stores only one timestamp, so the end time is set to start plus
                         // five seconds.
@@ -615,14 +614,14 @@ namespace BriveDex
                             StationCallsign = (string)(RegistrySettings.GetSetting(RegistrySettings.SettingName.user_callsign) ?? ""),
                             QsoStart = qsoStart,
                             QsoEnd = qsoEnd,
-                            RstSent = _data["SNT"].ToString(),
-                            RstReceived = _data["RCV"].ToString(),
-                            Band = _data["Band"].ToString(),
-                            Call = _data["Call"].ToString(),
-                            Mode = _data["Mode"].ToString().Length>0 ? _data["Mode"].ToString() : "SSB",
-                            FreqMHz = (double.Parse(_data["Freq"].ToString()) / 1000d).ToString(CultureInfo.InvariantCulture),
-                            TxPower = _data["Power"].ToString(),
-                            GridSquare = _data["GridSquare"].ToString(),
+                            RstSent = data["SNT"].ToString(),
+                            RstReceived = data["RCV"].ToString(),
+                            Band = data["Band"].ToString(),
+                            Call = data["Call"].ToString(),
+                            Mode = data["Mode"].ToString().Length>0 ? data["Mode"].ToString() : "SSB",
+                            FreqMHz = (double.Parse(data["Freq"].ToString()) / 1000d).ToString(CultureInfo.InvariantCulture),
+                            TxPower = data["Power"].ToString(),
+                            GridSquare = data["GridSquare"].ToString(),
                             MyGridSquare = (string)(RegistrySettings.GetSetting(RegistrySettings.SettingName.user_gridsquare) ?? ""),
 
                         };
@@ -630,23 +629,23 @@ namespace BriveDex
                         if(!adiRec.Band.ToUpper().EndsWith("M"))
                             adiRec.Band = adiRec.Band + "m";
 
-                        adiRec.Fields_extended.Add("SubMode", _data["SubMode"].ToString());
-                        adiRec.Fields_extended.Add("Lat", _data["Lat"].ToString());
-                        adiRec.Fields_extended.Add("Lon", _data["Lon"].ToString());
-                        adiRec.Fields_extended.Add("Name", _data["Name"].ToString());
-                        adiRec.Fields_extended.Add("comment", _data["Comment"].ToString());
-                        adiRec.Fields_extended.Add("QSLMSG", _data["Comment"].ToString());
-                        adiRec.Fields_extended.Add("CONTEST_ID", _data["ContestName"].ToString());
-                        adiRec.Fields_extended.Add("Contest", _data["ContestName"].ToString());
+                        adiRec.Fields_extended.Add("SubMode", data["SubMode"].ToString());
+                        adiRec.Fields_extended.Add("Lat", data["Lat"].ToString());
+                        adiRec.Fields_extended.Add("Lon", data["Lon"].ToString());
+                        adiRec.Fields_extended.Add("Name", data["Name"].ToString());
+                        adiRec.Fields_extended.Add("comment", data["Comment"].ToString());
+                        adiRec.Fields_extended.Add("QSLMSG", data["Comment"].ToString());
+                        adiRec.Fields_extended.Add("CONTEST_ID", data["ContestName"].ToString());
+                        adiRec.Fields_extended.Add("Contest", data["ContestName"].ToString());
                         adiRec.Fields_extended.Add("QSO_COMPLETE", "Y");
-                        adiRec.Fields_extended.Add("cloud_id", _data["cloud_id"].ToString());
-                        adiRec.Fields_extended.Add("MiscText", _data["MiscText"].ToString());
-                        adiRec.Fields_extended.Add("Exchange", _data["Exchange1"].ToString());
-                        adiRec.Fields_extended.Add("STX", _data["SentNr"].ToString());
-                        adiRec.Fields_extended.Add("STX_STRING", _data["SentNr"].ToString());
-                        adiRec.Fields_extended.Add("SRX", _data["Exchange1"].ToString());
-                        adiRec.Fields_extended.Add("SRX_STRING", _data["Exchange1"].ToString());
-                        adiRec.Fields_extended.Add("APP_STATIONMASTER_ID", _data["ID"].ToString());
+                        adiRec.Fields_extended.Add("cloud_id", data["cloud_id"].ToString());
+                        adiRec.Fields_extended.Add("MiscText", data["MiscText"].ToString());
+                        adiRec.Fields_extended.Add("Exchange", data["Exchange1"].ToString());
+                        adiRec.Fields_extended.Add("STX", data["SentNr"].ToString());
+                        adiRec.Fields_extended.Add("STX_STRING", data["SentNr"].ToString());
+                        adiRec.Fields_extended.Add("SRX", data["Exchange1"].ToString());
+                        adiRec.Fields_extended.Add("SRX_STRING", data["Exchange1"].ToString());
+                        adiRec.Fields_extended.Add("APP_STATIONMASTER_ID", data["ID"].ToString());
                         adiRec.Fields_extended.Add("APP_N1MM_CLAIMEDQSO", "1");
                         adiRec.Fields_extended.Add("APP_STATIONMASTER_VERSION", "Station Master Desktop by ELSAVAN");
 
@@ -723,34 +722,33 @@ namespace BriveDex
                 {
                     if (data.Read())
                     {
-                        var _data = data;
 
                         return new Contact
                         {
                             ID = ID,
                             station_callsign = (string)(RegistrySettings.GetSetting(RegistrySettings.SettingName.user_callsign) ?? ""),
-                            TS = DateTime.Parse(_data["TimeStamp"].ToString()),
-                            snt = _data["SNT"].ToString(),
-                            rcv = _data["RCV"].ToString(),
-                            band = _data["Band"].ToString(),
-                            call = _data["Call"].ToString(),
-                            mode = _data["Mode"].ToString().Length > 0 ? _data["Mode"].ToString() : "SSB",
-                            sub_mode = _data["SubMode"].ToString().Length > 0 ? _data["SubMode"].ToString() : "",
-                            freq = _data["Freq"].ToString(),
-                            power = _data["Power"].ToString(),
+                            TS = DateTime.Parse(data["TimeStamp"].ToString()),
+                            snt = data["SNT"].ToString(),
+                            rcv = data["RCV"].ToString(),
+                            band = data["Band"].ToString(),
+                            call = data["Call"].ToString(),
+                            mode = data["Mode"].ToString().Length > 0 ? data["Mode"].ToString() : "SSB",
+                            sub_mode = data["SubMode"].ToString().Length > 0 ? data["SubMode"].ToString() : "",
+                            freq = data["Freq"].ToString(),
+                            power = data["Power"].ToString(),
                             myCqZone = (string)(RegistrySettings.GetSetting(RegistrySettings.SettingName.user_cqzone) ?? ""),
                             myGridSquare = (string)(RegistrySettings.GetSetting(RegistrySettings.SettingName.user_gridsquare) ?? ""),
-                            comment = _data["Comment"].ToString(),
-                            name = _data["Name"].ToString(),
-                            contest_id = _data["ContestName"].ToString(),
-                            MiscText = _data["MiscText"].ToString(),
-                            contest_recieved = _data["Exchange1"].ToString(),
-                            cloud_id = _data["cloud_id"].ToString(),
-                            Lat = _data["Lat"].ToString(),
-                            Lon = _data["Lon"].ToString(),
-                            GridSquare = _data["GridSquare"].ToString(),
-                            dxcc = _data["dxcc"].ToString(),
-                            country = _data["country"].ToString()
+                            comment = data["Comment"].ToString(),
+                            name = data["Name"].ToString(),
+                            contest_id = data["ContestName"].ToString(),
+                            MiscText = data["MiscText"].ToString(),
+                            contest_recieved = data["Exchange1"].ToString(),
+                            cloud_id = data["cloud_id"].ToString(),
+                            Lat = data["Lat"].ToString(),
+                            Lon = data["Lon"].ToString(),
+                            GridSquare = data["GridSquare"].ToString(),
+                            dxcc = data["dxcc"].ToString(),
+                            country = data["country"].ToString()
 
                         };
 

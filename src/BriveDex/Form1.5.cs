@@ -280,7 +280,7 @@ namespace BriveDex
                         {
                             // The returned text is checked for "DUPE" and "FAILED". Such a record is
                             // logged and added to the error file, but it does not stop the import.
-                            var x = new SQLDataLayer().addRecordIfNewAsync(adiFrame, false);
+                            var x = new SQLDataLayer().addRecordIfNew(adiFrame, false);
                             if (x.Contains("DUPE") || x.StartsWith("FAILED"))
                             {
                                 Log($"{rownum} of {adif.records2.Count} " + x);

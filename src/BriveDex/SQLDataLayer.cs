@@ -783,10 +783,10 @@ namespace BriveDex
 
 
         /// <summary>
-        /// Despite the name this method runs synchronously: it waits for DxlogNewContact, so
+        /// This method runs synchronously: it waits for DxlogNewContact, so
         /// "IMPORTED" is returned only once the contact is stored.
         /// </summary>
-        internal string addRecordIfNewAsync(Classes.StationMasterAdiContactRecord record, bool broadcast = true)
+        internal string addRecordIfNew(Classes.StationMasterAdiContactRecord record, bool broadcast = true)
         {
             var table = this.DxlogSearchForExistingRecord(record);
             

@@ -205,10 +205,10 @@ namespace BriveDex
 
             if (comboBoxSOUNDSource.SelectedIndex > -1)
             {
-                var recvsold = (comboBoxSOUNDSource.SelectedItem as ComboboxItem).Value.ToString();
-                if (!string.IsNullOrEmpty(recvsold) && recvsold.Length > 0)
+                var recvsel = (comboBoxSOUNDSource.SelectedItem as ComboboxItem).Value.ToString();
+                if (!string.IsNullOrEmpty(recvsel) && recvsel.Length > 0)
                 {
-                    RegistrySettings.SaveSetting(RegistrySettings.SettingName.sound_source, recvsold);
+                    RegistrySettings.SaveSetting(RegistrySettings.SettingName.sound_source, recvsel);
                 }
             }
             else
@@ -218,10 +218,10 @@ namespace BriveDex
 
             if (comboBoxAudioSPECTRUMSource.SelectedIndex > -1)
             {
-                var specsold = (comboBoxAudioSPECTRUMSource.SelectedItem as ComboboxItem).Value.ToString();
-                if (!string.IsNullOrEmpty(specsold) && specsold.Length > 0)
+                var specsel = (comboBoxAudioSPECTRUMSource.SelectedItem as ComboboxItem).Value.ToString();
+                if (!string.IsNullOrEmpty(specsel) && specsel.Length > 0)
                 {
-                    RegistrySettings.SaveSetting(RegistrySettings.SettingName.spectrum_sound_source, specsold);
+                    RegistrySettings.SaveSetting(RegistrySettings.SettingName.spectrum_sound_source, specsel);
                 }
             }
             else

@@ -119,7 +119,7 @@ namespace BriveDex
         /// </summary>
         public static Dictionary<string, string> ConvertLogToDict(Contact log)
         {
-            Dictionary<string, string> dict = new Dictionary<string, string>
+            return new Dictionary<string, string>
             {
                 { "TS", log.TS.ToString("yyyy-MM-dd HH:mm:ss") },
                 { "Band", log.band },
@@ -147,7 +147,6 @@ namespace BriveDex
                 {"dxcc", log.dxcc },
                 {"country", log.country }
             };
-            return dict;
         }
 
 

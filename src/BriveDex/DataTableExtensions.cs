@@ -1,11 +1,9 @@
 using Classes;
-using StationMaster.Classes;
 using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Globalization;
 using System.IO;
-using System.Linq;
 using System.Text;
 using System.Windows.Forms;
 
@@ -91,13 +89,9 @@ namespace BriveDex
                     fileContent.Clear();
                 }
 
-                var adifList = new List<StationMasterAdiContactRecord>();
-
                 foreach (DataRow row in dataTable.Rows)
                 {
                     StationMasterAdiContactRecord adif = AdifFromLog(row);
-
-                    adifList.Add(adif);
 
                     fileContent.AppendLine(adif.ToString());
                 }
@@ -110,13 +104,9 @@ namespace BriveDex
                 fileContent.AppendLine($"Generated {DateTime.Now}");
                 fileContent.AppendLine("<EOH>");
 
-                var adifList = new List<StationMasterAdiContactRecord>();
-
                 foreach (DataRow row in dataTable.Rows)
                 {
                     StationMasterAdiContactRecord adif = AdifFromLog(row);
-
-                    adifList.Add(adif);
 
                     fileContent.AppendLine(adif.ToString());
                 }

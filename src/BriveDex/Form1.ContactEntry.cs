@@ -1,7 +1,4 @@
-using FftSharp;
 using System.Diagnostics;
-using System.Text.Json;
-using System.Windows.Forms;
 using System.Xml;
 using System.Xml.Linq;
 namespace BriveDex

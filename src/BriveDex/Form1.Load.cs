@@ -1,25 +1,6 @@
-using System;
-using System.Collections.Generic;
-using System.Linq;
-using System.Threading.Tasks;
-using System.Windows.Forms;
-using System.Drawing;
-using System.IO;
-using System.Net.Sockets;
-using System.Threading;
 using System.Speech.Synthesis;
 using StationMaster.Classes;
-using StationMaster.Interfaces;
-using System.Drawing.Imaging;
-using StationMaster.Properties;
-using System.Text.Json;
 using System.Net;
-using GMap.NET.WindowsForms.Markers;
-using GMap.NET.MapProviders;
-using GMap.NET;
-using System.Text.Json.Serialization;
-using NAudio.Wave;
-using System.Net.Http;
 using System.Diagnostics;
 using Microsoft.Win32;
 

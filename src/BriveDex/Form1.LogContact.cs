@@ -1,18 +1,9 @@
-using System;
-using System.Collections.Generic;
-using System.Linq;
-using System.Globalization;
 using StationMaster.Classes;
-using System.Windows.Forms;
 using System.Diagnostics;
-using System.Drawing;
 using Microsoft.Web.WebView2.Core;
-using System.Threading.Tasks;
 using AmateurBandLib;
 using Color = System.Drawing.Color;
-using static StationMaster.SMCloudAPI;
 using System.Text.Json;
-using System.Net.Http;
 
 namespace BriveDex
 {

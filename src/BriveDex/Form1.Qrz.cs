@@ -1,7 +1,4 @@
 using StationMaster.Interfaces;
-using System;
-using System.Threading.Tasks;
-using System.Windows.Forms;
 
 namespace BriveDex
 {

@@ -1,31 +1,12 @@
 namespace BriveDex
 {
     using System;
-    using AmateurBandLib;
     using System.Windows.Forms;
     using System.Threading;
     using System.Threading.Tasks;
-    using System.Net.Sockets;
-    using System.IO;
-    using System.Resources;
     using System.Linq;
-    using Microsoft.Win32;
-    using System.Security.Cryptography;
-    using System.Web;
-    using System.Data.Common;
     using System.Collections.Generic;
     using System.Globalization;
-    using System.Reflection;
-    using Newtonsoft.Json.Linq;
-    using System.Windows.Forms.VisualStyles;
-    using System.Collections.Concurrent;
-    using ScottPlot;
-    using FftSharp;
-    using Spectrogram;
-    using GMap.NET;
-    using StationMaster.Classes;
-    using StationMaster;
-    using System.Runtime.InteropServices.ComTypes;
 
     public class ComboboxItem
     {

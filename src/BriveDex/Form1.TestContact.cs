@@ -1,19 +1,5 @@
-using System;
-using System.Data;
-using System.Drawing;
-using System.Security.Cryptography;
 using System.Text;
-using System.Runtime.ConstrainedExecution;
-using System.Windows.Forms;
-using static BriveDex.Form1;
-using System.Data.SqlTypes;
-using NAudio.Wave;
-using Color = System.Drawing.Color;
-using Font = System.Drawing.Font;
-using System.Data.SQLite;
-using static System.Collections.Specialized.BitVector32;
 using System.Net.Sockets;
-using System.Text.Json;
 
 namespace BriveDex
 {

@@ -1,20 +1,9 @@
-using Newtonsoft.Json;
 using StationMaster;
 using StationMaster.Classes;
 using StationMaster.Interfaces;
-using System;
-using System.Collections.Concurrent;
-using System.Collections.Generic;
-using System.Data;
 using System.Diagnostics;
-using System.Drawing;
-using System.IO;
 using System.IO.Compression;
-using System.Linq;
 using System.Net;
-using System.Net.Http;
-using System.Threading.Tasks;
-using System.Windows.Forms;
 
 namespace BriveDex
 {

@@ -1,17 +1,4 @@
-using System.Data;
-using Newtonsoft.Json;
-using Newtonsoft.Json.Serialization;
-using System.Net.Sockets;
-using AmateurBandLib;
-using NAudio.Wave;
-using NAudio.MediaFoundation;
-using Spectrogram;
-using System.Net.WebSockets;
-using System.Runtime.InteropServices;
-using Microsoft.Web.WebView2.WinForms;
 using Microsoft.Web.WebView2.Core;
-using System;
-using Microsoft.Win32;
 
 
 

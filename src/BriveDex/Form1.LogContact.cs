@@ -681,7 +681,7 @@ namespace BriveDex
 
         private void settingsToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            s.ShowDialog();
+            settingsForm.ShowDialog();
         }
 
         private void ReportRigSettingsToCloud(double frequency)

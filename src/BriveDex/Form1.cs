@@ -29,7 +29,7 @@ namespace BriveDex
         private Dictionary<int, string> randomGreating = new Dictionary<int, string>() { { 1, "thanks for the quick contact" }, { 2, "thanks for the contact, 73" }, { 3, "thanks for coming back to the call" }, { 4, "all the best" }, { 5, "I look forward to the next one" }, { 6, "catch you further down the log" }, { 7, "many thanks" } };
         private Dictionary<char, string> natoAlphabet = new Dictionary<char, string>() { { '0', "Zero" }, { '1', "One" }, { '2', "Two" }, { '3', "Three" }, { '4', "Four" }, { '5', "Five" }, { '6', "Six" }, { '7', "Seven" }, { '8', "Eight" }, { '9', "Nine" }, { '/', "slash" }, { 'A', "Alpha" }, { 'B', "Bravo" }, { 'C', "Charlie" }, { 'D', "Delta" }, { 'E', "Echo" }, { 'F', "Foxtrot" }, { 'G', "Golf" }, { 'H', "Hotel" }, { 'I', "India" }, { 'J', "Juliet" }, { 'K', "Kilo" }, { 'L', "Lima" }, { 'M', "Mike" }, { 'N', "November" }, { 'O', "Oscar" }, { 'P', "Poppa" }, { 'Q', "Quebec" }, { 'R', "Romeo" }, { 'S', "Sierra" }, { 'T', "Tango" }, { 'U', "Uniform" }, { 'V', "Victor" }, { 'W', "Whiskey" }, { 'X', "X-ray" }, { 'Y', "Yankee" }, { 'Z', "Zulu" }};
         private string WAVoutputFilePathName = System.IO.Path.GetTempFileName();
-        private Settings s = new Settings();
+        private Settings settingsForm = new Settings();
  
         string lastselectedmode = "SSB";
 

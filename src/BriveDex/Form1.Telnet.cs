@@ -33,7 +33,7 @@ namespace BriveDex
         private static bool haveMuted = false;
 
         // Telnet class - Thread 1 = cluster 2
-        private async Task AsyncTelnetHandler(string host, System.IO.StreamReader i, CancellationToken cancellationToken)
+        private async Task AsyncTelnetHandler(string host, System.IO.StreamReader reader, CancellationToken cancellationToken)
         {
             string line = null;
 
@@ -44,7 +44,7 @@ namespace BriveDex
                 try
                 {
                     // A read failure, such as a reset connection, is logged and ends the reading.
-                    line = await i.ReadLineAsync();
+                    line = await reader.ReadLineAsync();
                 }
                 catch (Exception ex)
                 {
@@ -156,7 +156,7 @@ namespace BriveDex
 
                     if (cancellationToken.IsCancellationRequested)
                     {
-                        i.Close();
+                        reader.Close();
                         break;
                     }
                 }
@@ -183,7 +183,7 @@ namespace BriveDex
 
         // Asynch for hamclsuter #1
         //
-        private async Task AsyncTelnetHandlerCluster1(string host, System.IO.StreamReader i, CancellationToken cancellationToken)
+        private async Task AsyncTelnetHandlerCluster1(string host, System.IO.StreamReader reader, CancellationToken cancellationToken)
         {
             string line = null;
 
@@ -193,7 +193,7 @@ namespace BriveDex
                 line = null;
                 try
                 {
-                    line = await i.ReadLineAsync();
+                    line = await reader.ReadLineAsync();
                 }
                 catch (Exception ex)
                 {
@@ -283,7 +283,7 @@ namespace BriveDex
 
                     if (cancellationToken.IsCancellationRequested)
                     {
-                        i.Close();
+                        reader.Close();
                         break;
                     }
                 }

@@ -15,7 +15,7 @@ namespace BriveDex
 
         private void DXClusterService_2()
         {
-            ClusterService("HAM Cluster 2", RegistrySettings.SettingName.cb_cluster_host_and_port, RegistrySettings.SettingName.cb_cluster_username, RegistrySettings.SettingName.cb_cluster_password, AsyncTelnetHandler, OurSpotList_11m);
+            ClusterService("HAM Cluster 2", RegistrySettings.SettingName.cb_cluster_host_and_port, RegistrySettings.SettingName.cb_cluster_username, RegistrySettings.SettingName.cb_cluster_password, AsyncTelnetHandlerCluster2, OurSpotList_11m);
         }
 
         /// <summary>

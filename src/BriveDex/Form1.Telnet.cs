@@ -33,7 +33,7 @@ namespace BriveDex
         private static bool haveMuted = false;
 
         // Telnet class - Thread 1 = cluster 2
-        private async Task AsyncTelnetHandler(string host, System.IO.StreamReader reader, CancellationToken cancellationToken)
+        private async Task AsyncTelnetHandlerCluster2(string host, System.IO.StreamReader reader, CancellationToken cancellationToken)
         {
             string line = null;
 

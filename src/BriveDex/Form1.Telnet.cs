@@ -78,9 +78,9 @@ namespace BriveDex
                                         // the last part "1234Z". Fewer than five parts throws and
                                         // lands in the inner catch.
                                         string[] parts = line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
-                                        string callsignDX = parts[2].Trim(':');
+                                        string callsignSpotter = parts[2].Trim(':');
                                         string frequency = parts[3];
-                                        string callsignSpotter = parts[4];
+                                        string callsignDX = parts[4];
 
                                         // Everything between the spotter and the final token is
                                         // the message; with eight parts, Skip(5).Take(2) gives "CQ
@@ -100,7 +100,7 @@ namespace BriveDex
 
                                         }
 
-                                        ListViewItem item = new ListViewItem(new[] { host, callsignDX, frequency, callsignSpotter, messages, comment, localTime });
+                                        ListViewItem item = new ListViewItem(new[] { host, callsignSpotter, frequency, callsignDX, messages, comment, localTime });
                                         // Newest spots go on top, and the list is cut back to 1000
                                         // rows by dropping the oldest from the bottom. Both
                                         // clusters feed this one list.
@@ -113,8 +113,8 @@ namespace BriveDex
                                         // UTC time from the line.
                                         ClusterSpot spot = new ClusterSpot
                                         {
-                                            callsign_1 = callsignDX ?? "",
-                                            callsign_2 = callsignSpotter ?? "",
+                                            callsign_1 = callsignSpotter ?? "",
+                                            callsign_2 = callsignDX ?? "",
                                             freq = frequency ?? "",
                                             time = DateTime.Now,
                                             message = messages ?? ""
@@ -122,12 +122,12 @@ namespace BriveDex
                                         };
 
                                         // parts[4] is the spotted station: a spot of our own call goes to Who Spotted Me.
-                                        if (callsignSpotter == my_callsign)
+                                        if (callsignDX == my_callsign)
                                         {
                                             AddClusterSpotMessage(line);
                                         }
 
-                                        AddClusterSpotToBandPlan(callsignDX ?? "", callsignSpotter ?? "", frequency ?? "", spot);
+                                        AddClusterSpotToBandPlan(callsignSpotter ?? "", callsignDX ?? "", frequency ?? "", spot);
 
                                     }
                                     catch (Exception ele)
@@ -219,9 +219,9 @@ namespace BriveDex
                                 {
 
                                     string[] parts = line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
-                                    string callsignDX = parts[2].Trim(':');
+                                    string callsignSpotter = parts[2].Trim(':');
                                     string frequency = parts[3];
-                                    string callsignSpotter = parts[4];
+                                    string callsignDX = parts[4];
 
                                     string messages = string.Join(" ", parts.Skip(5).Take(parts.Length - 6));
                                     string comment = parts.Last().Substring(0, 4);
@@ -232,7 +232,7 @@ namespace BriveDex
 
                                     }
 
-                                    ListViewItem item = new ListViewItem(new[] { host, callsignDX, frequency, callsignSpotter, messages, comment, localTime });
+                                    ListViewItem item = new ListViewItem(new[] { host, callsignSpotter, frequency, callsignDX, messages, comment, localTime });
                                     this.listViewTelnet.Items.Insert(0, item);
                                     while (this.listViewTelnet.Items.Count > 1000)
                                         this.listViewTelnet.Items.RemoveAt(this.listViewTelnet.Items.Count - 1);
@@ -240,22 +240,22 @@ namespace BriveDex
 
                                     ClusterSpot spot = new ClusterSpot
                                     {
-                                        callsign_1 = callsignDX ?? "",
-                                        callsign_2 = callsignSpotter ?? "",
+                                        callsign_1 = callsignSpotter ?? "",
+                                        callsign_2 = callsignDX ?? "",
                                         freq = frequency ?? "",
                                         time = DateTime.Now,
                                         message = messages ?? ""
 
                                     };
 
-                                    if (callsignSpotter == my_callsign)
+                                    if (callsignDX == my_callsign)
                                     {
                                         AddClusterSpotMessage(line);
                                     }
 
                                     // Add the spot to the band plan.
                                     //
-                                    AddClusterSpotToBandPlan(callsignDX ?? "", callsignSpotter ?? "", frequency ?? "", spot);
+                                    AddClusterSpotToBandPlan(callsignSpotter ?? "", callsignDX ?? "", frequency ?? "", spot);
 
                                 }
                                 catch (Exception ele)

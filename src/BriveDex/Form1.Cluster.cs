@@ -84,12 +84,12 @@ namespace BriveDex
         }
 
         /// <summary>
-        /// Callers pass the spotter first and the DX station second (callsign_1, callsign_2). The newest
+        /// Callers pass the spotter first and the DX station second (spotter_callsign, dx_callsign). The newest
         /// spot goes on top of its band, replacing an older spot of the same station on that band.
         /// </summary>
         private void AddClusterSpotToBandPlan(string spotter, string dxCall, string freq, ClusterSpot spot)
         {
-            ClusterSpots.RemoveAll(s => s.callsign_2 == dxCall && s.freq == freq);
+            ClusterSpots.RemoveAll(s => s.dx_callsign == dxCall && s.freq == freq);
             ClusterSpots.Add(spot);
             TreeNode bandNode = treeView1.Nodes[GetBandFromFreq(double.Parse(freq, CultureInfo.InvariantCulture))];
             if (bandNode == null)

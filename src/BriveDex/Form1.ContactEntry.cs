@@ -487,14 +487,14 @@ namespace BriveDex
                     ClusterSpot spot = new ClusterSpot
                     {
                         freq = item["frequency"].InnerText ?? "",
-                        callsign_1 = item["spotter"].InnerText ?? "",
-                        callsign_2 = item["dx"].InnerText ?? "",
+                        spotter_callsign = item["spotter"].InnerText ?? "",
+                        dx_callsign = item["dx"].InnerText ?? "",
                         message = item["comment"].InnerText ?? "",
                         time = DateTime.Now
                     };
                     try
                     {
-                        AddClusterSpotToBandPlan(spot.callsign_1, spot.callsign_2, spot.freq, spot);
+                        AddClusterSpotToBandPlan(spot.spotter_callsign, spot.dx_callsign, spot.freq, spot);
                     }
                     catch (Exception e) { Console.WriteLine(e.ToString()); }
                 }

@@ -645,7 +645,7 @@ namespace BriveDex
                         // with an unparsable frequency are skipped.
                         if (((f / 1000) == double.Parse(item.freq)))
                         {
-                            labelSpotOnFrequency.Text = item.callsign_2;
+                            labelSpotOnFrequency.Text = item.dx_callsign;
                             break;
                         }
                     }

@@ -113,8 +113,8 @@ namespace BriveDex
                                         // UTC time from the line.
                                         ClusterSpot spot = new ClusterSpot
                                         {
-                                            callsign_1 = callsignSpotter ?? "",
-                                            callsign_2 = callsignDX ?? "",
+                                            spotter_callsign = callsignSpotter ?? "",
+                                            dx_callsign = callsignDX ?? "",
                                             freq = frequency ?? "",
                                             time = DateTime.Now,
                                             message = messages ?? ""
@@ -165,13 +165,13 @@ namespace BriveDex
         }
 
         /// <summary>
-        /// One received spot: callsign_1 is the DX station, callsign_2 the spotter, freq the
+        /// One received spot: spotter_callsign is the spotter, dx_callsign the DX station, freq the
         /// frequency text as received.
         /// </summary>
         private class ClusterSpot
         {
-            public String callsign_1;
-            public String callsign_2;
+            public String spotter_callsign;
+            public String dx_callsign;
             public String message;
             public String freq;
             public DateTime time;
@@ -240,8 +240,8 @@ namespace BriveDex
 
                                     ClusterSpot spot = new ClusterSpot
                                     {
-                                        callsign_1 = callsignSpotter ?? "",
-                                        callsign_2 = callsignDX ?? "",
+                                        spotter_callsign = callsignSpotter ?? "",
+                                        dx_callsign = callsignDX ?? "",
                                         freq = frequency ?? "",
                                         time = DateTime.Now,
                                         message = messages ?? ""

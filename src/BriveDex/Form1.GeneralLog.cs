@@ -177,8 +177,7 @@ namespace BriveDex
                 openFileDialog.Filter = "Amateur log Files (*.adi)|*.*";
                 openFileDialog.FilterIndex = 2;
                 openFileDialog.RestoreDirectory = true;
-                var R = openFileDialog.ShowDialog();
-                if (R == DialogResult.OK)
+                if (openFileDialog.ShowDialog() == DialogResult.OK)
                 {
                     ImportFile(openFileDialog);
                 }

@@ -506,7 +506,7 @@ namespace BriveDex
                     if (SMRig != null)
                     {
                         SMRig.SetMode(entry.Value.First().Value);
-                        SMRig.SetFreqHz((double)Convert.ToDouble(entry.Value.First().Key) * 1000);
+                        SMRig.SetFreqHz(Convert.ToDouble(entry.Value.First().Key) * 1000);
                     }
                     else
                     {

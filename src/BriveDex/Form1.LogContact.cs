@@ -505,7 +505,7 @@ namespace BriveDex
             }
             catch (Exception ex)
             {
-                Log("Rig Control Error (error number 10001): " + ex.Message.ToString());
+                Log("Rig Control Error (error number 10001): " + ex.Message);
             }
 
 
@@ -882,7 +882,6 @@ namespace BriveDex
                         {
                             f = f * 1000;
                         }
-                        var user_freq = f;
                         
                         Browser4.ExecuteScriptAsync($"setfreqif('{f}');");
 
@@ -895,14 +894,14 @@ namespace BriveDex
                         // The ranges are tested in order and each bound is strict. A value of
                         // exactly 4000, 7500 or 15000 picks no sideband in its own branch and may
                         // fall through to the last branch.
-                        if (user_freq > 3000 && user_freq < 4000)
+                        if (f > 3000 && f < 4000)
                         {
                         // LSB
                         Browser4.ExecuteScriptAsync(@"document.getElementById('3-id-mode-col').click();if(document.getElementById('3-id-mode-col').innerText != 'LSB'){document.getElementById('3-id-mode-col').click();};");
                         Browser4.ExecuteScriptAsync($"set_mode('lsb');");
                         Browser4.ExecuteScriptAsync($"setmf('lsb', -2.7, -0.3);");
                         }
-                        else if (user_freq > 7000 && user_freq < 7500)
+                        else if (f > 7000 && f < 7500)
                         {
                             // LSB
                             Browser4.ExecuteScriptAsync(@"document.getElementById('3-id-mode-col').click();if(document.getElementById('3-id-mode-col').innerText != 'LSB'){document.getElementById('3-id-mode-col').click();};");
@@ -910,14 +909,14 @@ namespace BriveDex
                             Browser4.ExecuteScriptAsync($"setmf('lsb', -2.7, -0.3);");
                         }
 
-                        else if (user_freq > 14000 && user_freq < 15000)
+                        else if (f > 14000 && f < 15000)
                         {
                             // USB
                             Browser4.ExecuteScriptAsync(@"document.getElementById('4-id-mode-col').click();if(document.getElementById('4-id-mode-col').innerText != 'USB'){document.getElementById('4-id-mode-col').click();};");
                             Browser4.ExecuteScriptAsync($"set_mode('usb');");
                             Browser4.ExecuteScriptAsync($"setmf('usb', 0.3, 2.7);");
                         }
-                        else if (user_freq > 1000 && user_freq < 2000)
+                        else if (f > 1000 && f < 2000)
                         {
                             // LSB
                             Browser4.ExecuteScriptAsync(@"document.getElementById('3-id-mode-col').click();if(document.getElementById('3-id-mode-col').innerText != 'LSB'){document.getElementById('3-id-mode-col').click();};");
@@ -925,7 +924,7 @@ namespace BriveDex
                             Browser4.ExecuteScriptAsync($"setmf('lsb', -2.7, -0.3);");
                         }
 
-                        else if (user_freq > 10000)
+                        else if (f > 10000)
                         {
                             // USB
                             Browser4.ExecuteScriptAsync(@"document.getElementById('4-id-mode-col').click();if(document.getElementById('4-id-mode-col').innerText != 'USB'){document.getElementById('4-id-mode-col').click();};");
@@ -938,7 +937,7 @@ namespace BriveDex
                     if (!webSdrManuallyMuted) {
                     Browser4.ExecuteScriptAsync("setmute(false);");
                     }
-                        string my_callsign = (string)(RegistrySettings.GetSetting(RegistrySettings.SettingName.user_callsign) ?? "").ToString().ToUpper().Trim();
+                        string my_callsign = (RegistrySettings.GetSetting(RegistrySettings.SettingName.user_callsign) ?? "").ToString().ToUpper().Trim();
                         Browser4.ExecuteScriptAsync("document.usernameform.username.value = encodeURIComponent('" + my_callsign.ToUpper() + "');setusernamecookie();");
 
                         Log("Set SDR freq to " + freq);

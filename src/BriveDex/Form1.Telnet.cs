@@ -321,8 +321,7 @@ namespace BriveDex
         {
             try
             {
-                int current_frequency = 0;
-                current_frequency = SMRig.GetFreqHz();
+                int current_frequency = SMRig.GetFreqHz();
 
                 if (current_frequency == 123000000)
                 {

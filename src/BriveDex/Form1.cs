@@ -166,7 +166,7 @@ namespace BriveDex
         private void UpdateLogCounters()
         {
             // update the left over count
-            labelQSOCounter.Text = (int.Parse(new SQLDataLayer().LogCount().ToString()) + 1).ToString().PadLeft(3, '0');
+            labelQSOCounter.Text = (new SQLDataLayer().LogCount() + 1).ToString().PadLeft(3, '0');
         }
         // set the bar as red or not
         private void SetProgressBarColour(nint pbPtr, bool makeRed = false)

@@ -58,31 +58,31 @@ namespace BriveDex
 
                 string ID = dataGridView2.SelectedRows[0].Cells["ID"].Value.ToString();
 
-                var X = new SQLDataLayer();
+                var sql = new SQLDataLayer();
 
                 // the IDE removed this if not separately set here.
                 List<string> modes = new List<string>() { "AM", "FM", "SSB", "CW", "FT8", "MFSK", "SSTV", "DYNAMIC", "DIGITALVOICE", "PSK" };
 
-                FormEditQso flm = new FormEditQso();
-                flm.modes = modes;
-                flm.sub_mode_map = this.sub_mode_map;
-                flm.qso_ID = ID;
+                FormEditQso editForm = new FormEditQso();
+                editForm.modes = modes;
+                editForm.sub_mode_map = this.sub_mode_map;
+                editForm.qso_ID = ID;
                 // DateTime.Parse throws if the stored timestamp is not in a format it can parse.
                 // Because that happens before ShowDialog, the busy flag stays set.
-                flm.qso_TS = DateTime.Parse(X.GetLogItemField(ID, "TimeStamp"));
-                flm.qso_Call = X.GetLogItemField(ID, "Call");
-                flm.qso_Freq = X.GetLogItemField(ID, "Freq");
-                flm.qso_Mode = X.GetLogItemField(ID, "Mode");
-                flm.qso_SubMode = X.GetLogItemField(ID, "SubMode");
-                flm.qso_Name = X.GetLogItemField(ID, "Name");
-                flm.qso_Comment = X.GetLogItemField(ID, "Comment");
-                flm.qso_GridSquare = X.GetLogItemField(ID, "GridSquare");
-                flm.qso_SNT = X.GetLogItemField(ID, "SNT");
-                flm.qso_RCV = X.GetLogItemField(ID, "RCV");
-                flm.qso_Power = X.GetLogItemField(ID, "Power");
-                flm.qso_DXCC = X.GetLogItemField(ID, "dxcc");
+                editForm.qso_TS = DateTime.Parse(sql.GetLogItemField(ID, "TimeStamp"));
+                editForm.qso_Call = sql.GetLogItemField(ID, "Call");
+                editForm.qso_Freq = sql.GetLogItemField(ID, "Freq");
+                editForm.qso_Mode = sql.GetLogItemField(ID, "Mode");
+                editForm.qso_SubMode = sql.GetLogItemField(ID, "SubMode");
+                editForm.qso_Name = sql.GetLogItemField(ID, "Name");
+                editForm.qso_Comment = sql.GetLogItemField(ID, "Comment");
+                editForm.qso_GridSquare = sql.GetLogItemField(ID, "GridSquare");
+                editForm.qso_SNT = sql.GetLogItemField(ID, "SNT");
+                editForm.qso_RCV = sql.GetLogItemField(ID, "RCV");
+                editForm.qso_Power = sql.GetLogItemField(ID, "Power");
+                editForm.qso_DXCC = sql.GetLogItemField(ID, "dxcc");
 
-                flm.ShowDialog();
+                editForm.ShowDialog();
                 GeneralLogUIBusy = false;
                 // The lists are reloaded after every edit dialog closes, whether or not anything
                 // was saved.
@@ -135,18 +135,18 @@ namespace BriveDex
 
                     string ID = row.Cells["ID"].Value.ToString();
 
-                    var X = new SQLDataLayer();
-                    Contact qso = X.GetLogItem(ID);
+                    var sql = new SQLDataLayer();
+                    Contact qso = sql.GetLogItem(ID);
                     qso.rig_name = Program.rig_name;
 
                     int qso_Cloud_id;
-                    string cloudAPI = await SMCloudAPI.AddAdifToSMCloudAsync(SQLDataLayer.ConvertLogToDict(qso));
+                    string cloudReply = await SMCloudAPI.AddAdifToSMCloudAsync(SQLDataLayer.ConvertLogToDict(qso));
 
                     // Only a reply that parses as a positive integer is stored as the cloud id.
                     // Any other reply leaves the local row unchanged.
-                    if (int.TryParse(cloudAPI, out qso_Cloud_id) && qso_Cloud_id > 0)
+                    if (int.TryParse(cloudReply, out qso_Cloud_id) && qso_Cloud_id > 0)
                     {
-                        X.SetCloudId(ID, qso_Cloud_id.ToString());
+                        sql.SetCloudId(ID, qso_Cloud_id.ToString());
                     }
 
 
@@ -266,14 +266,14 @@ namespace BriveDex
                         {
                             // The returned text is checked for "DUPE" and "FAILED". Such a record is
                             // logged and added to the error file, but it does not stop the import.
-                            var x = new SQLDataLayer().addRecordIfNewAsync(adiFrame, false);
-                            if (x.Contains("DUPE") || x.StartsWith("FAILED"))
+                            var result = new SQLDataLayer().addRecordIfNewAsync(adiFrame, false);
+                            if (result.Contains("DUPE") || result.StartsWith("FAILED"))
                             {
-                                Log($"{rownum} of {adif.records2.Count} " + x);
-                                adiFrame.Fields_extended.Add("ERROR", x.Contains("DUPE") ? "DUPE" : x);
+                                Log($"{rownum} of {adif.records2.Count} " + result);
+                                adiFrame.Fields_extended.Add("ERROR", result.Contains("DUPE") ? "DUPE" : result);
                                 failedRecords.Add(adiFrame.ToString());
                             }
-                            Log($"{rownum} of {adif.records2.Count} " + x);
+                            Log($"{rownum} of {adif.records2.Count} " + result);
                         }
                         catch (Exception ex2)
                         {
@@ -484,15 +484,15 @@ namespace BriveDex
                 }
             }
 
-            string tempDirectory = @"C:\Ham\MMSSTV\History\";
+            string historyDirectory = @"C:\Ham\MMSSTV\History\";
 
             try
             {
-                if (Directory.Exists(tempDirectory))
+                if (Directory.Exists(historyDirectory))
                 {
 
                     //Get all images in this MMSSTV directory
-                    var directory = new DirectoryInfo(tempDirectory);
+                    var directory = new DirectoryInfo(historyDirectory);
                     // The listing is newest first. The query is deferred, so each Count()
                     // enumerates the directory again.
                     var fileList = directory.EnumerateFiles("*.bmp").OrderByDescending(f => f.CreationTime);
@@ -531,11 +531,11 @@ namespace BriveDex
                     foreach (FileInfo fi in fileList)
                     {
                         count++;
-                        var X = new PictureBox();
-                        X.ImageLocation = fi.FullName;
-                        X.Size = new Size(320, 256);
-                        X.Click += P_Click;
-                        flowLayoutPanel1.Controls.Add(X);
+                        var pictureBox = new PictureBox();
+                        pictureBox.ImageLocation = fi.FullName;
+                        pictureBox.Size = new Size(320, 256);
+                        pictureBox.Click += P_Click;
+                        flowLayoutPanel1.Controls.Add(pictureBox);
                     }
                 }
                 else if (flowLayoutPanel1.Controls.Count == 0)

@@ -468,9 +468,9 @@ namespace BriveDex
             }
             SearchGoogle(dataGridView2.SelectedRows[0].Cells["CALL"].Value.ToString());                        
         }
-        private void SearchGoogle(string v)
+        private void SearchGoogle(string callsign)
         {
-            Browser1.Source = new Uri("https://www.google.com/search?q=" + v);
+            Browser1.Source = new Uri("https://www.google.com/search?q=" + callsign);
             tabControl.SelectedIndex = 0; // Browser 1 is assigned to tab 0 on UI
         }
         private async Task PullClusterXMLAsync(string URLString = "http://dxcluster.example/?xml=1")

@@ -384,9 +384,9 @@ namespace BriveDex
                         if (!Text.Contains(" - TRANSMITTING ..."))
                         {
                             Text += " - TRANSMITTING ...";
-                                if (Double.TryParse(textBoxFreq.Text, out double mhz))
+                                if (Double.TryParse(textBoxFreq.Text, out double khz))
                                 {
-                                     ReportRigSettingsToCloud(mhz);
+                                     ReportRigSettingsToCloud(khz);
                                 }
                         }
 
@@ -439,9 +439,9 @@ namespace BriveDex
                                     }
                                 }
 
-                                    if (Double.TryParse(textBoxFreq.Text, out double mhz))
+                                    if (Double.TryParse(textBoxFreq.Text, out double khz))
                                     {
-                                         ReportRigSettingsToCloud(mhz);
+                                         ReportRigSettingsToCloud(khz);
                                     }
                             }
                             catch (Exception ex)

@@ -283,10 +283,10 @@ namespace BriveDex
                 buttonFollow.BackColor = buttonFollow.BackColor == System.Drawing.Color.WhiteSmoke ? System.Drawing.Color.LightGreen : System.Drawing.Color.WhiteSmoke;
             }
             PollSSTVImages();
-            CheckBoxAutoMapLastContact();
+            AutoMapLastContact();
         }
 
-        private async void CheckBoxAutoMapLastContact()
+        private async void AutoMapLastContact()
         {
             if (checkBoxAutoMapLastContact.Checked)
             {

@@ -523,17 +523,17 @@ namespace BriveDex
             {
                 string oldSubKey = RegistrySettings.get_active_callsign();
                 RegistrySettings.set_active_callsign("");
-                string newSubKey = (RegistrySettings.GetSetting((RegistrySettings.SettingName.user_callsign)) ?? "").ToString().ToUpper().Trim();
+                string defaultCallsign = (RegistrySettings.GetSetting((RegistrySettings.SettingName.user_callsign)) ?? "").ToString().ToUpper().Trim();
                 RegistrySettings.set_active_callsign(oldSubKey);
 
-                var defaultSubKey = new ToolStripMenuItem(newSubKey);
-                defaultSubKey.Text = $"{newSubKey} (default)" + (string.IsNullOrEmpty(oldSubKey) ? " (active)" : "");
-                defaultSubKey.Click += (sender, e) =>
+                var defaultMenuItem = new ToolStripMenuItem(defaultCallsign);
+                defaultMenuItem.Text = $"{defaultCallsign} (default)" + (string.IsNullOrEmpty(oldSubKey) ? " (active)" : "");
+                defaultMenuItem.Click += (sender, e) =>
                 {
                     RegistrySettings.set_active_callsign("");
                     Application.Restart();
                 };
-                profileToolStripMenuItem.DropDownItems.Add(defaultSubKey);
+                profileToolStripMenuItem.DropDownItems.Add(defaultMenuItem);
 
                 string registryPath = "Software\\StationManager";
                 RegistryKey key = Registry.CurrentUser.OpenSubKey(registryPath);

@@ -1,31 +1,12 @@
 namespace BriveDex
 {
     using System;
-    using AmateurBandLib;
     using System.Windows.Forms;
     using System.Threading;
     using System.Threading.Tasks;
-    using System.Net.Sockets;
-    using System.IO;
-    using System.Resources;
     using System.Linq;
-    using Microsoft.Win32;
-    using System.Security.Cryptography;
-    using System.Web;
-    using System.Data.Common;
     using System.Collections.Generic;
     using System.Globalization;
-    using System.Reflection;
-    using Newtonsoft.Json.Linq;
-    using System.Windows.Forms.VisualStyles;
-    using System.Collections.Concurrent;
-    using ScottPlot;
-    using FftSharp;
-    using Spectrogram;
-    using GMap.NET;
-    using StationMaster.Classes;
-    using StationMaster;
-    using System.Runtime.InteropServices.ComTypes;
 
     public class ComboboxItem
     {
@@ -52,7 +33,7 @@ namespace BriveDex
         private static bool haveMuted = false;
 
         // Telnet class - Thread 1 = cluster 2
-        private async Task AsyncTelnetHandler(string host, System.IO.StreamReader i, CancellationToken cancellationToken)
+        private async Task AsyncTelnetHandlerCluster2(string host, System.IO.StreamReader reader, CancellationToken cancellationToken)
         {
             string line = null;
 
@@ -63,7 +44,7 @@ namespace BriveDex
                 try
                 {
                     // A read failure, such as a reset connection, is logged and ends the reading.
-                    line = await i.ReadLineAsync();
+                    line = await reader.ReadLineAsync();
                 }
                 catch (Exception ex)
                 {
@@ -97,9 +78,9 @@ namespace BriveDex
                                         // the last part "1234Z". Fewer than five parts throws and
                                         // lands in the inner catch.
                                         string[] parts = line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
-                                        string callsignDX = parts[2].Trim(':');
+                                        string callsignSpotter = parts[2].Trim(':');
                                         string frequency = parts[3];
-                                        string callsignSpotter = parts[4];
+                                        string callsignDX = parts[4];
 
                                         // Everything between the spotter and the final token is
                                         // the message; with eight parts, Skip(5).Take(2) gives "CQ
@@ -119,7 +100,7 @@ namespace BriveDex
 
                                         }
 
-                                        ListViewItem item = new ListViewItem(new[] { host, callsignDX, frequency, callsignSpotter, messages, comment, localTime });
+                                        ListViewItem item = new ListViewItem(new[] { host, callsignSpotter, frequency, callsignDX, messages, comment, localTime });
                                         // Newest spots go on top, and the list is cut back to 1000
                                         // rows by dropping the oldest from the bottom. Both
                                         // clusters feed this one list.
@@ -132,8 +113,8 @@ namespace BriveDex
                                         // UTC time from the line.
                                         ClusterSpot spot = new ClusterSpot
                                         {
-                                            callsign_1 = callsignDX ?? "",
-                                            callsign_2 = callsignSpotter ?? "",
+                                            spotter_callsign = callsignSpotter ?? "",
+                                            dx_callsign = callsignDX ?? "",
                                             freq = frequency ?? "",
                                             time = DateTime.Now,
                                             message = messages ?? ""
@@ -141,12 +122,12 @@ namespace BriveDex
                                         };
 
                                         // parts[4] is the spotted station: a spot of our own call goes to Who Spotted Me.
-                                        if (callsignSpotter == my_callsign)
+                                        if (callsignDX == my_callsign)
                                         {
                                             AddClusterSpotMessage(line);
                                         }
 
-                                        AddClusterSpotToBandPlan(callsignDX ?? "", callsignSpotter ?? "", frequency ?? "", spot);
+                                        AddClusterSpotToBandPlan(callsignSpotter ?? "", callsignDX ?? "", frequency ?? "", spot);
 
                                     }
                                     catch (Exception ele)
@@ -175,7 +156,7 @@ namespace BriveDex
 
                     if (cancellationToken.IsCancellationRequested)
                     {
-                        i.Close();
+                        reader.Close();
                         break;
                     }
                 }
@@ -184,13 +165,13 @@ namespace BriveDex
         }
 
         /// <summary>
-        /// One received spot: callsign_1 is the DX station, callsign_2 the spotter, freq the
+        /// One received spot: spotter_callsign is the spotter, dx_callsign the DX station, freq the
         /// frequency text as received.
         /// </summary>
         private class ClusterSpot
         {
-            public String callsign_1;
-            public String callsign_2;
+            public String spotter_callsign;
+            public String dx_callsign;
             public String message;
             public String freq;
             public DateTime time;
@@ -202,7 +183,7 @@ namespace BriveDex
 
         // Asynch for hamclsuter #1
         //
-        private async Task AsyncTelnetHandlerCluster1(string host, System.IO.StreamReader i, CancellationToken cancellationToken)
+        private async Task AsyncTelnetHandlerCluster1(string host, System.IO.StreamReader reader, CancellationToken cancellationToken)
         {
             string line = null;
 
@@ -212,7 +193,7 @@ namespace BriveDex
                 line = null;
                 try
                 {
-                    line = await i.ReadLineAsync();
+                    line = await reader.ReadLineAsync();
                 }
                 catch (Exception ex)
                 {
@@ -238,9 +219,9 @@ namespace BriveDex
                                 {
 
                                     string[] parts = line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
-                                    string callsignDX = parts[2].Trim(':');
+                                    string callsignSpotter = parts[2].Trim(':');
                                     string frequency = parts[3];
-                                    string callsignSpotter = parts[4];
+                                    string callsignDX = parts[4];
 
                                     string messages = string.Join(" ", parts.Skip(5).Take(parts.Length - 6));
                                     string comment = parts.Last().Substring(0, 4);
@@ -251,7 +232,7 @@ namespace BriveDex
 
                                     }
 
-                                    ListViewItem item = new ListViewItem(new[] { host, callsignDX, frequency, callsignSpotter, messages, comment, localTime });
+                                    ListViewItem item = new ListViewItem(new[] { host, callsignSpotter, frequency, callsignDX, messages, comment, localTime });
                                     this.listViewTelnet.Items.Insert(0, item);
                                     while (this.listViewTelnet.Items.Count > 1000)
                                         this.listViewTelnet.Items.RemoveAt(this.listViewTelnet.Items.Count - 1);
@@ -259,22 +240,22 @@ namespace BriveDex
 
                                     ClusterSpot spot = new ClusterSpot
                                     {
-                                        callsign_1 = callsignDX ?? "",
-                                        callsign_2 = callsignSpotter ?? "",
+                                        spotter_callsign = callsignSpotter ?? "",
+                                        dx_callsign = callsignDX ?? "",
                                         freq = frequency ?? "",
                                         time = DateTime.Now,
                                         message = messages ?? ""
 
                                     };
 
-                                    if (callsignSpotter == my_callsign)
+                                    if (callsignDX == my_callsign)
                                     {
                                         AddClusterSpotMessage(line);
                                     }
 
                                     // Add the spot to the band plan.
                                     //
-                                    AddClusterSpotToBandPlan(callsignDX ?? "", callsignSpotter ?? "", frequency ?? "", spot);
+                                    AddClusterSpotToBandPlan(callsignSpotter ?? "", callsignDX ?? "", frequency ?? "", spot);
 
                                 }
                                 catch (Exception ele)
@@ -302,7 +283,7 @@ namespace BriveDex
 
                     if (cancellationToken.IsCancellationRequested)
                     {
-                        i.Close();
+                        reader.Close();
                         break;
                     }
                 }
@@ -340,8 +321,7 @@ namespace BriveDex
         {
             try
             {
-                int current_frequency = 0;
-                current_frequency = SMRig.GetFreqHz();
+                int current_frequency = SMRig.GetFreqHz();
 
                 if (current_frequency == 123000000)
                 {

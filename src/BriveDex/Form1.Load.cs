@@ -1,25 +1,6 @@
-using System;
-using System.Collections.Generic;
-using System.Linq;
-using System.Threading.Tasks;
-using System.Windows.Forms;
-using System.Drawing;
-using System.IO;
-using System.Net.Sockets;
-using System.Threading;
 using System.Speech.Synthesis;
 using StationMaster.Classes;
-using StationMaster.Interfaces;
-using System.Drawing.Imaging;
-using StationMaster.Properties;
-using System.Text.Json;
 using System.Net;
-using GMap.NET.WindowsForms.Markers;
-using GMap.NET.MapProviders;
-using GMap.NET;
-using System.Text.Json.Serialization;
-using NAudio.Wave;
-using System.Net.Http;
 using System.Diagnostics;
 using Microsoft.Win32;
 
@@ -525,7 +506,7 @@ namespace BriveDex
                     if (SMRig != null)
                     {
                         SMRig.SetMode(entry.Value.First().Value);
-                        SMRig.SetFreqKHz((double)Convert.ToDouble(entry.Value.First().Key) * 1000);
+                        SMRig.SetFreqKHz(Convert.ToDouble(entry.Value.First().Key) * 1000);
                     }
                     else
                     {
@@ -542,17 +523,17 @@ namespace BriveDex
             {
                 string oldSubKey = RegistrySettings.get_active_callsign();
                 RegistrySettings.set_active_callsign("");
-                string newSubKey = (RegistrySettings.GetSetting((RegistrySettings.SettingName.user_callsign)) ?? "").ToString().ToUpper().Trim();
+                string defaultCallsign = (RegistrySettings.GetSetting((RegistrySettings.SettingName.user_callsign)) ?? "").ToString().ToUpper().Trim();
                 RegistrySettings.set_active_callsign(oldSubKey);
 
-                var defaultSubKey = new ToolStripMenuItem(newSubKey);
-                defaultSubKey.Text = $"{newSubKey} (default)" + (string.IsNullOrEmpty(oldSubKey) ? " (active)" : "");
-                defaultSubKey.Click += (sender, e) =>
+                var defaultMenuItem = new ToolStripMenuItem(defaultCallsign);
+                defaultMenuItem.Text = $"{defaultCallsign} (default)" + (string.IsNullOrEmpty(oldSubKey) ? " (active)" : "");
+                defaultMenuItem.Click += (sender, e) =>
                 {
                     RegistrySettings.set_active_callsign("");
                     Application.Restart();
                 };
-                profileToolStripMenuItem.DropDownItems.Add(defaultSubKey);
+                profileToolStripMenuItem.DropDownItems.Add(defaultMenuItem);
 
                 string registryPath = "Software\\StationManager";
                 RegistryKey key = Registry.CurrentUser.OpenSubKey(registryPath);

@@ -1,7 +1,4 @@
-using FftSharp;
 using System.Diagnostics;
-using System.Text.Json;
-using System.Windows.Forms;
 using System.Xml;
 using System.Xml.Linq;
 namespace BriveDex
@@ -286,10 +283,10 @@ namespace BriveDex
                 buttonFollow.BackColor = buttonFollow.BackColor == System.Drawing.Color.WhiteSmoke ? System.Drawing.Color.LightGreen : System.Drawing.Color.WhiteSmoke;
             }
             PollSSTVImages();
-            CheckBoxAutoMapLastContact();
+            AutoMapLastContact();
         }
 
-        private async void CheckBoxAutoMapLastContact()
+        private async void AutoMapLastContact()
         {
             if (checkBoxAutoMapLastContact.Checked)
             {
@@ -471,9 +468,9 @@ namespace BriveDex
             }
             SearchGoogle(dataGridView2.SelectedRows[0].Cells["CALL"].Value.ToString());                        
         }
-        private void SearchGoogle(string v)
+        private void SearchGoogle(string callsign)
         {
-            Browser1.Source = new Uri("https://www.google.com/search?q=" + v);
+            Browser1.Source = new Uri("https://www.google.com/search?q=" + callsign);
             tabControl.SelectedIndex = 0; // Browser 1 is assigned to tab 0 on UI
         }
         private async Task PullClusterXMLAsync(string URLString = "http://dxcluster.example/?xml=1")
@@ -490,14 +487,14 @@ namespace BriveDex
                     ClusterSpot spot = new ClusterSpot
                     {
                         freq = item["frequency"].InnerText ?? "",
-                        callsign_1 = item["spotter"].InnerText ?? "",
-                        callsign_2 = item["dx"].InnerText ?? "",
+                        spotter_callsign = item["spotter"].InnerText ?? "",
+                        dx_callsign = item["dx"].InnerText ?? "",
                         message = item["comment"].InnerText ?? "",
                         time = DateTime.Now
                     };
                     try
                     {
-                        AddClusterSpotToBandPlan(spot.callsign_1, spot.callsign_2, spot.freq, spot);
+                        AddClusterSpotToBandPlan(spot.spotter_callsign, spot.dx_callsign, spot.freq, spot);
                     }
                     catch (Exception e) { Console.WriteLine(e.ToString()); }
                 }
